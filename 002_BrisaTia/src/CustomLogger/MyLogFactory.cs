@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+
+namespace CustomLogger
+{
+    /// <summary>
+    /// One factory per LoggerType; GetLogger names each logger after the calling type.
+    /// </summary>
+    public class MyLogFactory
+    {
+        private static readonly Dictionary<LoggerType, MyLogFactory> instances = new Dictionary<LoggerType, MyLogFactory>();
+        private readonly LoggerType loggerType;
+
+        private MyLogFactory(LoggerType loggerType)
+        {
+            this.loggerType = loggerType;
+        }
+
+        public static MyLogFactory GetInstance(LoggerType loggerType)
+        {
+            lock (instances)
+            {
+                MyLogFactory factory;
+                if (!instances.TryGetValue(loggerType, out factory))
+                {
+                    factory = new MyLogFactory(loggerType);
+                    instances.Add(loggerType, factory);
+                }
+                return factory;
+            }
+        }
+
+        public ILogger GetLogger(Assembly assembly, Type type)
+        {
+            switch (loggerType)
+            {
+                case LoggerType.CustomNLog:
+                    return new NLogLogger(type);
+                case LoggerType.LogFile:
+                    // The log file lies beside the program, e.g. PelvoVia.exe writes PelvoVia.log.
+                    return new TextLogger(type, Path.Combine(Path.GetDirectoryName(assembly.Location), assembly.GetName().Name + ".log"));
+                default:
+                    return new TextLogger(type, null);
+            }
+        }
+    }
+}

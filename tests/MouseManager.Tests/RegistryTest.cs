@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using Microsoft.Win32;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MouseManager.Tests
+{
+    /// <summary>
+    /// Mono keeps the registry in files: test.runsettings points HKCU ($HOME) and HKLM
+    /// ($MONO_REGISTRY_PATH) at a test folder, emptied once per run, and each test starts without
+    /// the product's keys.
+    /// </summary>
+    public abstract class RegistryTest
+    {
+        internal const string MouseKey = @"SOFTWARE\Rentador\Rentador Mouse Manager";
+
+        static RegistryTest()
+        {
+            foreach (string folder in new[] { Path.Combine(Environment.GetEnvironmentVariable("HOME"), ".mono"), Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH") })
+            {
+                if (Directory.Exists(folder))
+                    Directory.Delete(folder, true);
+            }
+        }
+
+        protected RegistryTest()
+        {
+            Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\Rentador", false);
+            Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Rentador", false);
+        }
+
+        internal static RegistryKey User(string subPath = "")
+        {
+            return Registry.CurrentUser.OpenSubKey(MouseKey + subPath);
+        }
+    }
+}
