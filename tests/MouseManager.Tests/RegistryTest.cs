@@ -27,8 +27,30 @@ namespace MouseManager.Tests
 
         protected RegistryTest()
         {
+            SyncRegistry();
             Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\Rentador", false);
             Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Rentador", false);
+        }
+
+        /// <summary>
+        /// Mono caches each key per process and writes it out up to 3 s after a change. Closing every
+        /// key of the product writes it now, and the next read comes from the files, as other
+        /// processes left them.
+        /// </summary>
+        internal static void SyncRegistry()
+        {
+            Sync(Registry.CurrentUser, @"SOFTWARE\Rentador");
+            Sync(Registry.LocalMachine, @"SOFTWARE\Rentador");
+        }
+
+        private static void Sync(RegistryKey parent, string name)
+        {
+            RegistryKey key = parent.OpenSubKey(name);
+            if (key == null)
+                return;
+            foreach (string subKey in key.GetSubKeyNames())
+                Sync(key, subKey);
+            key.Close();
         }
 
         internal static RegistryKey User(string subPath = "")
