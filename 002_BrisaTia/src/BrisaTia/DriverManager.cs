@@ -90,6 +90,22 @@ namespace BrisaTia
             return RunProcess(dpinstPath, arguments, true);
         }
 
+        /// <summary>
+        /// Installs the driver package in the install folder's Drivers folder with the dpinst.exe
+        /// beside it. DPInst's exit code reads 0xWWXXYYZZ: WW holds 0x80 when a package could not be
+        /// installed and 0x40 when a reboot is needed, XX counts the packages that failed, YY those
+        /// only copied to the driver store, ZZ those installed on a device. Success means no failure
+        /// and at least one package installed or copied.
+        /// </summary>
+        public static bool InstallDrivers(int productCode, bool isquietmode, out bool rebootRequired)
+        {
+            string installFolder = RegistryUtils.GetInstallFolder();
+            uint exitCode = (uint)InstallDriver(Path.Combine(installFolder, "dpinst.exe"), Path.Combine(installFolder, "Drivers"), isquietmode);
+
+            rebootRequired = (exitCode & 0x40000000) != 0;
+            return (exitCode & 0x80000000) == 0 && (exitCode & 0xFFFF) != 0;
+        }
+
         public static int UninstallDriver(String dpinstPath, String infFilePath)
         {
             string arguments = "";

@@ -87,7 +87,7 @@ namespace PelvoVia
                         {
                             Program.StartKillProccTimer();
 
-                            if (InstallAction.InstallDrivers(productcode, true, out rebootRequired))
+                            if (DriverManager.InstallDrivers(productcode, true, out rebootRequired))
                             {
                                 // The flag is cleared only when installation reports success, so a
                                 // failed install is tried again on the next run.
@@ -106,7 +106,7 @@ namespace PelvoVia
                     if (rebootRequired)
                     {
                         m_logger.Info("Reboot is required");
-                        InstallAction.RunProcess(Application.StartupPath + @"\RebootApp.exe", string.Empty, false);
+                        DriverManager.RunProcess(Application.StartupPath + @"\RebootApp.exe", string.Empty, false);
                     }
                 }
             }
