@@ -171,7 +171,7 @@ namespace TelreTro
 
         public static void ClearRebootTmpFile()
         {
-            string path = m_AppPath + "reboot.dat";
+            string path = m_AppPath + @"\reboot.dat";
             if (File.Exists(path))
                 File.Delete(path);
         }
