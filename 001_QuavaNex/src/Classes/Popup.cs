@@ -46,13 +46,13 @@ namespace QuavaNex.Classes
         /// <summary>
         /// Leaves Result unchanged, so it stays Cancel if never set.
         /// </summary>
-        protected void Close() => TryClose();
+        protected void Close() => TryCloseAsync();
 
         protected void Close(PopupResult result)
         {
             // Set before closing so code reacting to the close sees it.
             Result = result;
-            TryClose();
+            TryCloseAsync();
         }
     }
 

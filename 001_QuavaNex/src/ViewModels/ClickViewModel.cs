@@ -170,18 +170,18 @@ namespace QuavaNex.ViewModels
                         return;
                     }
 
-                    settings.SetValue("CheckClickLock", this.ClickLock ? 1 : 0, RegistryValueKind.String);
+                    settings.SetValue("CheckClickLock", this.ClickLock ? "1" : "0", RegistryValueKind.String);
                     // A decimal is written through its ToString, which follows the current
                     // culture. For example, 1.5 becomes "1,5" under a culture with a decimal
                     // comma. Loading parses with the current culture too, so the value round-trips
                     // only while that culture stays the same.
-                    settings.SetValue("ZalreviaClickLockTime", this.UpDownClickLock, RegistryValueKind.String);
+                    settings.SetValue("ZalreviaClickLockTime", this.UpDownClickLock.ToString(), RegistryValueKind.String);
 
-                    settings.SetValue("CheckAutoClick", this.AutoClick ? 1 : 0, RegistryValueKind.String);
-                    settings.SetValue("ZalreviaAutoClickTime", this.UpDownAutoClick, RegistryValueKind.String);
+                    settings.SetValue("CheckAutoClick", this.AutoClick ? "1" : "0", RegistryValueKind.String);
+                    settings.SetValue("ZalreviaAutoClickTime", this.UpDownAutoClick.ToString(), RegistryValueKind.String);
 
-                    settings.SetValue("RadioPerformSingleClick", this.SingleClick ? 1 : 0, RegistryValueKind.String);
-                    settings.SetValue("RadioPerformDoubleClick", this.DoubleClick ? 1 : 0, RegistryValueKind.String);
+                    settings.SetValue("RadioPerformSingleClick", this.SingleClick ? "1" : "0", RegistryValueKind.String);
+                    settings.SetValue("RadioPerformDoubleClick", this.DoubleClick ? "1" : "0", RegistryValueKind.String);
                 }
 
                 // This is sent only after all six values are written.

@@ -500,9 +500,9 @@ namespace QuavaNex.ViewModels
             }
         }
 
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
-            base.OnActivate();
+            await base.OnActivateAsync(cancellationToken);
             // The handlers are held weakly, so the popups do not keep this view model alive.
             WeakEventManager<KeyStrokeRecordingViewModel, EventArgs>.AddHandler(_keyStrokeRecordingViewModelPopup, "CustomProgramsKeyRecordingSubmit", OnKeyRecordingSubmitMessageHandler);
             WeakEventManager<LaunchApplicationViewModel, EventArgs>.AddHandler(_launchApplicationViewModelPopup, "CustomProgramsLaunchApplicationSubmit", OnLaunchApplicationSubmitMessageHandler);

@@ -4,7 +4,7 @@ using QuavaNex.Classes;
 using QuavaNex.ViewModels.Base;
 using QuavaNex.ViewModels.Interfaces;
 using BrisaTia;
-using BrisaTia.Constants;
+using static BrisaTia.Constants;
 using Rentador.Logger;
 
 namespace QuavaNex.ViewModels

@@ -159,9 +159,9 @@ namespace QuavaNex.ViewModels
         /// <summary>
         /// Override the on activate method
         /// </summary>
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
-            base.OnActivate();
+            await base.OnActivateAsync(cancellationToken);
             try
             {
                 // Each activation reloads the stored flag, so a toggle that was not applied is

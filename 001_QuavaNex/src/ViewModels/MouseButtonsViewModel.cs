@@ -556,9 +556,9 @@ namespace QuavaNex.ViewModels
             FireSettingsChangedEvent();
         }
 
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
-            base.OnActivate();
+            await base.OnActivateAsync(cancellationToken);
             // Weak handlers keep the long-lived popups from holding this tab alive.
             WeakEventManager<KeyStrokeRecordingViewModel, EventArgs>.AddHandler(_keyStrokeRecordingViewModelPopup, "MouseButtonsKeyRecordingSubmit", OnKeyRecordingSubmitMessageHandler);
             WeakEventManager<LaunchApplicationViewModel, EventArgs>.AddHandler(_launchApplicationViewModelPopup, "MouseButtonsLaunchApplicationSubmit", OnLaunchApplicationSubmitMessageHandler);
@@ -584,7 +584,7 @@ namespace QuavaNex.ViewModels
                 if (key != null)
                 {
                     // Stored as a string value; FetchFromRegistry parses it back to an int.
-                    key.SetValue(Constants.RemoveIconOnTaskbar, IsRemoveIcon ? 1 : 0, RegistryValueKind.String);
+                    key.SetValue(Constants.RemoveIconOnTaskbar, IsRemoveIcon ? "1" : "0", RegistryValueKind.String);
 
                     ButtonAssignment.KeepButtonFunctions(Constants.AppVersion, btnFunctionList, "");
                 }

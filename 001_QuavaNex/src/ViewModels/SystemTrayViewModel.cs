@@ -70,9 +70,9 @@ namespace QuavaNex.ViewModels
         /// </summary>
         public void HideWindow()
         {
-            // TryClose lets the conductor deactivate the tabs window, which flips IsActive for the
+            // TryCloseAsync lets the conductor deactivate the tabs window, which flips IsActive for the
             // guards below.
-            _tabsViewModel.TryClose();
+            _tabsViewModel.TryCloseAsync();
             NotifyOfPropertyChange(() => CanShowWindow);
             NotifyOfPropertyChange(() => CanHideWindow);
         }

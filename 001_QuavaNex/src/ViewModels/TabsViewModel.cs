@@ -31,12 +31,13 @@ namespace QuavaNex.ViewModels
         /// <param name="pointerOptionsViewModel"></param>
         /// <param name="wheelViewModel"></param>
         /// <param name="clickViewModel"></param>
+        /// <param name="breakViewModel"></param>
         /// <param name="eyeSaverViewModel"></param>
         /// <param name="customizeFunctionViewModel"></param>
         /// <param name="hScrollViewModel"></param>
         /// <param name="updateViewModel"></param>
         public TabsViewModel(MouseButtonsViewModel mouseButtonsViewModel, PointerOptionsViewModel pointerOptionsViewModel,
-            WheelViewModel wheelViewModel, ClickViewModel clickViewModel, EyeSaverViewModel eyeSaverViewModel, 
+            WheelViewModel wheelViewModel, ClickViewModel clickViewModel, BreakViewModel breakViewModel, EyeSaverViewModel eyeSaverViewModel, 
             CustomizeFunctionViewModel customizeFunctionViewModel, 
             HScrollViewModel hScrollViewModel,UpdateViewModel updateViewModel)
         {
@@ -50,7 +51,7 @@ namespace QuavaNex.ViewModels
             List<BaseViewModel> items = new List<BaseViewModel>()
             {
                 mouseButtonsViewModel, pointerOptionsViewModel, wheelViewModel, hScrollViewModel,
-                eyeSaverViewModel, clickViewModel, updateViewModel
+                eyeSaverViewModel, clickViewModel, breakViewModel, updateViewModel
             };
 
             _mouseButtonsViewModel = mouseButtonsViewModel;
@@ -189,9 +190,10 @@ namespace QuavaNex.ViewModels
         /// on deavtiave
         /// </summary>
         /// <param name="close"></param>
-        protected override void OnDeactivate(bool close)
+        protected override System.Threading.Tasks.Task OnDeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)
         {
             //Empty
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         /// <summary>

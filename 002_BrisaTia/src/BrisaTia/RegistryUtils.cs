@@ -563,7 +563,7 @@ namespace BrisaTia
 
                     // Stored as REG_SZ holding the decimal number, which Convert.ToInt32 parses
                     // back.
-                    zalreviaMouseRkey.SetValue("EyeComfortColor", value, RegistryValueKind.String);
+                    zalreviaMouseRkey.SetValue("EyeComfortColor", value.ToString(), RegistryValueKind.String);
                 }
             }
         }
@@ -594,7 +594,7 @@ namespace BrisaTia
 
                     // The uint is stored as a string. On read, Convert.ToUInt32 throws for text
                     // outside 0..4294967295, and this getter does not catch it.
-                    zalreviaMouseRkey.SetValue("ScrollAccelerationLimit", value, RegistryValueKind.String);
+                    zalreviaMouseRkey.SetValue("ScrollAccelerationLimit", value.ToString(), RegistryValueKind.String);
                 }
             }
         }
@@ -625,7 +625,7 @@ namespace BrisaTia
                     if (zalreviaMouseRkey == null)
                         return;
 
-                    zalreviaMouseRkey.SetValue("CheckCustomizeButtons", value ? 1 : 0, RegistryValueKind.String);
+                    zalreviaMouseRkey.SetValue("CheckCustomizeButtons", value ? "1" : "0", RegistryValueKind.String);
                 }
             }
         }
@@ -654,7 +654,7 @@ namespace BrisaTia
                     if (zalreviaMouseRkey == null)
                         return;
 
-                    zalreviaMouseRkey.SetValue("CheckHorizontalScroll", value ? 1 : 0, RegistryValueKind.String);
+                    zalreviaMouseRkey.SetValue("CheckHorizontalScroll", value ? "1" : "0", RegistryValueKind.String);
                 }
             }
         }

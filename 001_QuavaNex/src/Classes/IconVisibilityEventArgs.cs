@@ -1,0 +1,9 @@
+using System;
+
+namespace QuavaNex.Classes
+{
+    public class IconVisibilityEventArgs : EventArgs
+    {
+        public bool IsIconVisible { get; set; }
+    }
+}
