@@ -13,7 +13,7 @@ namespace QuavaNex.ViewModels
         private readonly IWindowManager _windowManager;
         private readonly TabsViewModel _tabsViewModel;
  
-        private bool _isIconVisibled;
+        private bool _isIconVisibled = true;
 
         /// <summary>
         /// constructor
@@ -27,6 +27,7 @@ namespace QuavaNex.ViewModels
             // The registry is read once, here. Later visibility changes arrive only through
             // OnShowIcon.
             SetIconVisibility();
+            _tabsViewModel.MouseButtonsViewModel.OnSetIconVisibility += (sender, e) => OnShowIcon(sender, (IconVisibilityEventArgs)e);
         }
 
         public bool IsIconVisibled
@@ -114,7 +115,8 @@ namespace QuavaNex.ViewModels
                 {
                     var showIconRegValue = rk.GetValue(Constants.RemoveIconOnTaskbar);
 
-                    // When the value is missing, IsIconVisibled keeps its default of false.
+                    // When the value is missing, IsIconVisibled keeps its default of true, as the
+                    // Buttons tab shows the icon unless told to remove it.
                     if (showIconRegValue != null)
                     {
                         // A positive stored value means remove the icon, so 0 or a negative value

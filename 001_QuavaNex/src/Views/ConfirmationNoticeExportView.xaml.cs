@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace QuavaNex.Views
+{
+    public partial class ConfirmationNoticeExportView : UserControl
+    {
+        public ConfirmationNoticeExportView()
+        {
+            InitializeComponent();
+        }
+    }
+}
