@@ -1,16 +1,14 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 
 namespace CustomLogger
 {
     /// <summary>
-    /// One factory per LoggerType; GetLogger names each logger after the calling type.
+    /// Makes loggers of one LoggerType; GetLogger names each logger after the calling type.
     /// </summary>
     public class MyLogFactory
     {
-        private static readonly Dictionary<LoggerType, MyLogFactory> instances = new Dictionary<LoggerType, MyLogFactory>();
         private readonly LoggerType loggerType;
 
         private MyLogFactory(LoggerType loggerType)
@@ -20,16 +18,7 @@ namespace CustomLogger
 
         public static MyLogFactory GetInstance(LoggerType loggerType)
         {
-            lock (instances)
-            {
-                MyLogFactory factory;
-                if (!instances.TryGetValue(loggerType, out factory))
-                {
-                    factory = new MyLogFactory(loggerType);
-                    instances.Add(loggerType, factory);
-                }
-                return factory;
-            }
+            return new MyLogFactory(loggerType);
         }
 
         public ILogger GetLogger(Assembly assembly, Type type)
