@@ -8,6 +8,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
+using System.Windows.Threading;
 
 namespace Caliburn.Micro
 {
@@ -71,10 +72,17 @@ namespace Caliburn.Micro
     }
 
     /// <summary>
-    /// Lets Screen.TryCloseAsync close the window that shows the screen.
+    /// Lets Screen.TryCloseAsync close the window that shows the screen, on the application's
+    /// dispatcher.
     /// </summary>
     internal class WindowPlatformProvider : DefaultPlatformProvider
     {
+        public override Task OnUIThreadAsync(Func<Task> action)
+        {
+            Dispatcher dispatcher = Application.Current.Dispatcher;
+            return dispatcher.CheckAccess() ? action() : dispatcher.InvokeAsync(action).Task.Unwrap();
+        }
+
         public override Func<CancellationToken, Task> GetViewCloseAction(object viewModel, ICollection<object> views, bool? dialogResult)
         {
             return cancellationToken =>

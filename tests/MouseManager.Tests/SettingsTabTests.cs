@@ -127,27 +127,32 @@ namespace MouseManager.Tests
         }
 
         [Fact]
-        public void TheHorizontalScrollTabAddsTheDefaultProgramsOnceAndTogglesExcel()
+        public void AFreshInstallOnModel5AddsTheDefaultProgramsEnabledOnceWithExcelsHorizontalScrollAndTogglesItOff()
         {
+            RegistryUtils.SetVersionToRegistryLocal(5);
+            Constants.AppVersion = 5;
             var hScroll = new HScrollViewModel();
             hScroll.MakeVersionChanges();
             hScroll.LoadData(true);
 
-            Assert.Equal(BrisaTia.Constants.ZalreviaMouseAppsDefaultBindings.Count, RegistryUtils.GetSpecificApplications(4).Length);
-            Assert.False(hScroll.HorizontalScroll);
-            RegistryUtils.SetMouseButtonOption(4, "MButton1", "47", "Microsoft Word");
+            string[] programs = RegistryUtils.GetSpecificApplications(5);
+            Assert.Equal(BrisaTia.Constants.ZalreviaMouseAppsDefaultBindings.Count, programs.Length);
+            Assert.All(programs, program => Assert.Equal("1", RegistryUtils.GetMouseButtonOption(5, "Enabled", @"\App\" + program)));
+            Assert.True(hScroll.HorizontalScroll);
+            Assert.True(RegistryUtils.HorizontalScrollRegistry);
+            RegistryUtils.SetMouseButtonOption(5, "MButton1", "47", "Microsoft Word");
 
             hScroll.LoadData(true);
-            Assert.Equal("47", RegistryUtils.GetMouseButtonOption(4, "MButton1", @"\App\Microsoft Word"));
+            Assert.Equal("47", RegistryUtils.GetMouseButtonOption(5, "MButton1", @"\App\Microsoft Word"));
 
-            hScroll.HorizontalScroll = true;
+            hScroll.HorizontalScroll = false;
             hScroll.CheckBox_Click();
             hScroll.SaveButtonSettings();
             hScroll.SaveChanges();
 
-            Assert.True(hScroll.VerifyHorisontalScrollSetting("EXCEL.EXE"));
-            Assert.True(RegistryUtils.HorizontalScrollRegistry);
-            Assert.Equal("50", RegistryUtils.GetMouseButtonOption(5, "MButton5", @"\App\Microsoft Excel"));
+            Assert.False(hScroll.VerifyHorisontalScrollSetting("EXCEL.EXE"));
+            Assert.False(RegistryUtils.HorizontalScrollRegistry);
+            Assert.Equal("0", RegistryUtils.GetMouseButtonOption(5, "MButton5", @"\App\Microsoft Excel"));
         }
 
         [Fact]

@@ -12,7 +12,7 @@ namespace QuavaNex.Classes
 
         public string ApplicationPath { get; set; }
 
-        public bool EnableStatus { get; set; }
+        public bool EnableStatus { get; set; } = true;
 
         public List<ButtonFunction> CustomButtonCollection { get; set; } = new List<ButtonFunction>();
     }

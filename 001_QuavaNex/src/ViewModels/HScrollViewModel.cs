@@ -103,7 +103,7 @@ namespace QuavaNex.ViewModels
             try
             {
                 // Both branches start from an empty list. After this click the list holds only the
-                // Excel entry, which Apply writes.
+                // Excel entry, which Apply and OK write.
                 if (_horizontalScroll)
                 {
 
@@ -343,7 +343,7 @@ namespace QuavaNex.ViewModels
             {
                
                 // Only the on/off flag is written here. The per-application button list is written
-                // by SaveButtonSettings, which TabsViewModel.Apply calls separately.
+                // by SaveButtonSettings, which TabsViewModel's Apply and OK call separately.
                 BrisaTia.RegistryUtils.HorizontalScrollRegistry = HorizontalScroll;
             }
             catch (Exception ex)
@@ -414,8 +414,8 @@ namespace QuavaNex.ViewModels
                 }
                 else
                 {
-                    // A normal start builds an empty list, so Apply writes no button entries until
-                    // the checkbox is clicked.
+                    // A normal start builds an empty list, so Apply and OK write no button entries
+                    // until the checkbox is clicked.
                     InitializeCollection();
                     HorizontalScroll = BrisaTia.RegistryUtils.HorizontalScrollRegistry;
 

@@ -170,8 +170,9 @@ namespace QuavaNex.ViewModels
         /// </summary>
         public void OnOkButton()
         {
-            // Only each tab's SaveChanges runs here; the horizontal scroll button list is written
-            // only by Apply. Nothing is caught, so an exception prevents the shutdown.
+            // Saves what Apply saves, the horizontal scroll button list first. Nothing is caught,
+            // so an exception prevents the shutdown.
+            _hScrollViewModel.SaveButtonSettings();
             foreach (var tabItem in Items)
                 tabItem.SaveChanges();
 
