@@ -150,12 +150,8 @@ namespace QuavaNex.ViewModels
         {
             try
             {
-                // The Excel button list is written before the tabs' SaveChanges.
-                // SaveButtonSettings returns early when no list was built. If any save throws, the
-                // later tabs are skipped and CanApply stays true.
-                _hScrollViewModel.SaveButtonSettings();
-                foreach (var tabItem in Items)
-                    tabItem.SaveChanges();
+                // If any save throws, the later tabs are skipped and CanApply stays true.
+                SaveAll();
                 CanApply = false;
             }
             catch (Exception ex)
@@ -170,13 +166,21 @@ namespace QuavaNex.ViewModels
         /// </summary>
         public void OnOkButton()
         {
-            // Saves what Apply saves, the horizontal scroll button list first. Nothing is caught,
-            // so an exception prevents the shutdown.
+            // Saves what Apply saves. Nothing is caught, so an exception prevents the shutdown.
+            SaveAll();
+
+            Application.Current.Shutdown();
+        }
+
+        /// <summary>
+        /// The Excel button list is written before the tabs' SaveChanges. SaveButtonSettings
+        /// returns early when no list was built.
+        /// </summary>
+        private void SaveAll()
+        {
             _hScrollViewModel.SaveButtonSettings();
             foreach (var tabItem in Items)
                 tabItem.SaveChanges();
-
-            Application.Current.Shutdown();
         }
 
         /// <summary>
