@@ -86,6 +86,8 @@ namespace BrisaTia
 
                 // Check for existing mouse version
                 RegistryKey mouseKey = Registry.CurrentUser.OpenSubKey(subKeyPath);
+                if (mouseKey != null)
+                    mouseKey.Close();
 
                 // Without force, an existing model key is left as it is, even if some of its
                 // values are absent. With force, all 30 values are reset.
@@ -113,6 +115,7 @@ namespace BrisaTia
                     {
                         mouseKey.SetValue(Constants.ButtonKeyLaunchRegkeys[index], String.Empty);
                     }
+                    mouseKey.Close();
                 }
             }
         }
@@ -146,6 +149,8 @@ namespace BrisaTia
                     if (value != null)
                         destinationKey.SetValue(key, value);
                 }
+                sourceKey.Close();
+                destinationKey.Close();
 
                 /* Migrate (or create) App subkey */
                 sourceKey = Registry.CurrentUser.OpenSubKey(Constants.MOUSE_REGKEY + @"\App");
@@ -153,7 +158,11 @@ namespace BrisaTia
                 // subkey even when the root has none.
                 destinationKey = Registry.CurrentUser.CreateSubKey(Constants.MOUSE_REGKEY + @"\" + version + @"\App");
                 if (sourceKey != null)
+                {
                     RecursiveCopyKey(sourceKey, destinationKey);
+                    sourceKey.Close();
+                }
+                destinationKey.Close();
             }
         }
 
@@ -164,17 +173,17 @@ namespace BrisaTia
         public static void CloneSystrayRegistryKeysToMouseExecTree(int productVersion)
         {
             // Source key.
-            RegistryKey sourceKey = Registry.CurrentUser.OpenSubKey(Constants.MOUSE_REGKEY + @"\" + productVersion);
-
+            using (RegistryKey sourceKey = Registry.CurrentUser.OpenSubKey(Constants.MOUSE_REGKEY + @"\" + productVersion))
             // Destination key.
-            RegistryKey destinationKey = Registry.CurrentUser.OpenSubKey(Constants.MOUSE_REGKEY, true);
+            using (RegistryKey destinationKey = Registry.CurrentUser.OpenSubKey(Constants.MOUSE_REGKEY, true))
+            {
+                // If version doesnt exist, just return;
+                if (sourceKey == null || destinationKey == null)
+                    return;
 
-            // If version doesnt exist, just return;
-            if (sourceKey == null || destinationKey == null)
-                return;
-
-            // Clone keys/apps
-            RecursiveCopyKey(sourceKey, destinationKey);
+                // Clone keys/apps
+                RecursiveCopyKey(sourceKey, destinationKey);
+            }
         }
 
         /// <summary>
@@ -198,10 +207,11 @@ namespace BrisaTia
             {
                 // Read access is enough for the source side, and the destination is created or
                 // opened writable.
-                RegistryKey sourceSubKey = sourceKey.OpenSubKey(sourceSubKeyName);
-                RegistryKey destSubKey = destinationKey.CreateSubKey(sourceSubKeyName);
-
-                RecursiveCopyKey(sourceSubKey, destSubKey);
+                using (RegistryKey sourceSubKey = sourceKey.OpenSubKey(sourceSubKeyName))
+                using (RegistryKey destSubKey = destinationKey.CreateSubKey(sourceSubKeyName))
+                {
+                    RecursiveCopyKey(sourceSubKey, destSubKey);
+                }
             }
         }
 

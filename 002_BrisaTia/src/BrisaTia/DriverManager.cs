@@ -65,6 +65,9 @@ namespace BrisaTia
 
             if (waitForExit)
             {
+                // The output is read to its end first, so that a child filling the pipe does not
+                // block before it exits.
+                process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
                 exitCode = process.ExitCode;
                 // ExitCode is read before Close, since it is unavailable after Close.
@@ -122,14 +125,16 @@ namespace BrisaTia
             infFilePath = QuoteArgument(infFilePath);
 
             string arguments = "install " + infFilePath + " " + QuoteArgument(hardwareID);
-            // Only an exit code of exactly 1 counts as success.
-            return RunProcess(devconPath, arguments, true) == 1;
+            // devcon exits with 0 on success and with 1 when a reboot is needed to finish.
+            int exitCode = RunProcess(devconPath, arguments, true);
+            return exitCode == 0 || exitCode == 1;
         }
 
         public static bool DeleteDeviceNode(string devconPath, string hardwareID)
         {
             string arguments = "remove " + QuoteArgument(hardwareID);
-            return RunProcess(devconPath, arguments, true) == 1;
+            int exitCode = RunProcess(devconPath, arguments, true);
+            return exitCode == 0 || exitCode == 1;
         }
 
         /// <summary>

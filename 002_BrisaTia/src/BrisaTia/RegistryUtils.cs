@@ -307,15 +307,17 @@ namespace BrisaTia
 
             string basePath = @"SOFTWARE\Rentador" + @"\Rentador Mouse Manager\" + productVersion + subPath;
 
-            RegistryKey zalreviaMouseRkey = Registry.CurrentUser.OpenSubKey(basePath);
-            if (zalreviaMouseRkey == null)
-                return string.Empty;
+            using (RegistryKey zalreviaMouseRkey = Registry.CurrentUser.OpenSubKey(basePath))
+            {
+                if (zalreviaMouseRkey == null)
+                    return string.Empty;
 
-            object val = zalreviaMouseRkey.GetValue(optionName);
-            if (val == null)
-                return string.Empty;
+                object val = zalreviaMouseRkey.GetValue(optionName);
+                if (val == null)
+                    return string.Empty;
 
-            return val.ToString();
+                return val.ToString();
+            }
         }
 
 
@@ -329,9 +331,11 @@ namespace BrisaTia
             if (forApplication.Length > 0)
                 basePath += @"\App\" + forApplication;
 
-            RegistryKey zalreviaMouseRkey = Registry.CurrentUser.OpenSubKey(basePath, true);
-            if (zalreviaMouseRkey != null)
-                zalreviaMouseRkey.SetValue(optionName, value);
+            using (RegistryKey zalreviaMouseRkey = Registry.CurrentUser.OpenSubKey(basePath, true))
+            {
+                if (zalreviaMouseRkey != null)
+                    zalreviaMouseRkey.SetValue(optionName, value);
+            }
         }
 
         /// <summary>
@@ -347,42 +351,51 @@ namespace BrisaTia
             if (forApplication.Length > 0)
             {
                 string appPath = @"App\" + forApplication;
-                zalreviaMouseRkey = zalreviaMouseRkey.CreateSubKey(appPath);
+                RegistryKey baseRkey = zalreviaMouseRkey;
+                zalreviaMouseRkey = baseRkey.CreateSubKey(appPath);
+                baseRkey.Close();
             }
 
-            if (zalreviaMouseRkey != null)
-                zalreviaMouseRkey.SetValue(optionName, value);
+            using (zalreviaMouseRkey)
+            {
+                if (zalreviaMouseRkey != null)
+                    zalreviaMouseRkey.SetValue(optionName, value);
+            }
         }
 
         public static string[] GetSpecificApplications(int productVersion)
         {
             string specificApplication = @"SOFTWARE\Rentador" + @"\Rentador Mouse Manager\" + productVersion + @"\App\";
-            RegistryKey zalreviaMouseRkey = Registry.CurrentUser.OpenSubKey(specificApplication);
-            if (zalreviaMouseRkey == null)
-                return new string[] { };
+            using (RegistryKey zalreviaMouseRkey = Registry.CurrentUser.OpenSubKey(specificApplication))
+            {
+                if (zalreviaMouseRkey == null)
+                    return new string[] { };
 
-            // Each subkey name under App is one application entry. A missing App key gives an
-            // empty array.
-            return zalreviaMouseRkey.GetSubKeyNames();
+                // Each subkey name under App is one application entry. A missing App key gives an
+                // empty array.
+                return zalreviaMouseRkey.GetSubKeyNames();
+            }
         }
 
         public static void DeleteAllSpecificApplications(int productVersion)
         {
-            RegistryKey zalreviaMouseRkey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Rentador" + @"\Rentador Mouse Manager\" + productVersion, true);
+            using (RegistryKey zalreviaMouseRkey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Rentador" + @"\Rentador Mouse Manager\" + productVersion, true))
             // The App key is opened only to test that it exists. In .NET 4.0, DeleteSubKeyTree
             // throws for a missing subkey.
-            if (zalreviaMouseRkey != null && zalreviaMouseRkey.OpenSubKey("App", true) != null)
+            using (RegistryKey appRkey = zalreviaMouseRkey == null ? null : zalreviaMouseRkey.OpenSubKey("App", true))
             {
-                zalreviaMouseRkey.DeleteSubKeyTree("App");
+                if (appRkey != null)
+                    zalreviaMouseRkey.DeleteSubKeyTree("App");
             }
         }
 
         public static void DeleteAllSpecificApplicationsForMouseExec()
         {
-            RegistryKey zalreviaMouseRkey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Rentador" + @"\Rentador Mouse Manager", true);
-            if (zalreviaMouseRkey != null && zalreviaMouseRkey.OpenSubKey("App", true) != null)
+            using (RegistryKey zalreviaMouseRkey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Rentador" + @"\Rentador Mouse Manager", true))
+            using (RegistryKey appRkey = zalreviaMouseRkey == null ? null : zalreviaMouseRkey.OpenSubKey("App", true))
             {
-                zalreviaMouseRkey.DeleteSubKeyTree("App");
+                if (appRkey != null)
+                    zalreviaMouseRkey.DeleteSubKeyTree("App");
             }
         }
 
@@ -405,31 +418,35 @@ namespace BrisaTia
         public static string GetSpecificApplicationFullPath(int productVersion, string applicationName)
         {
             string specificApplication = @"SOFTWARE\Rentador" + @"\Rentador Mouse Manager\" + productVersion + @"\App\" + applicationName;
-            RegistryKey zalreviaMouseRkey = Registry.CurrentUser.OpenSubKey(specificApplication);
-            if (zalreviaMouseRkey == null)
-                return string.Empty;
+            using (RegistryKey zalreviaMouseRkey = Registry.CurrentUser.OpenSubKey(specificApplication))
+            {
+                if (zalreviaMouseRkey == null)
+                    return string.Empty;
 
-            object val = zalreviaMouseRkey.GetValue("AppFullPath");
-            if (val == null)
-                return string.Empty;
+                object val = zalreviaMouseRkey.GetValue("AppFullPath");
+                if (val == null)
+                    return string.Empty;
 
-            return val.ToString();
+                return val.ToString();
+            }
         }
 
         public static bool GetSpecificApplicationEnableStatus(int productVersion, string applicationName)
         {
             string specificApplication = @"SOFTWARE\Rentador" + @"\Rentador Mouse Manager\" + productVersion + @"\App\" + applicationName;
-            RegistryKey zalreviaMouseRkey = Registry.CurrentUser.OpenSubKey(specificApplication);
-            if (zalreviaMouseRkey == null)
-                return false;
+            using (RegistryKey zalreviaMouseRkey = Registry.CurrentUser.OpenSubKey(specificApplication))
+            {
+                if (zalreviaMouseRkey == null)
+                    return false;
 
-            // A key with no Enabled value counts as enabled. Only a missing application key reads
-            // false.
-            object val = zalreviaMouseRkey.GetValue("Enabled");
-            if (val != null)
-                return Convert.ToInt32(val) != 0;
+                // A key with no Enabled value counts as enabled. Only a missing application key reads
+                // false.
+                object val = zalreviaMouseRkey.GetValue("Enabled");
+                if (val != null)
+                    return Convert.ToInt32(val) != 0;
 
-            return true;
+                return true;
+            }
         }
 
         public static void SetSpecificApplicationEnableStatus(int productVersion, string applicationName, bool value)
@@ -451,9 +468,13 @@ namespace BrisaTia
 
             // CreateSubKey opens existing keys or creates them. The first call for a new
             // application therefore builds both the App level and the application level.
-            zalreviaMouseRkey = zalreviaMouseRkey.CreateSubKey("App").CreateSubKey(applicationName);
-            if (zalreviaMouseRkey != null)
-                zalreviaMouseRkey.SetValue("Enabled", (value == false) ? "0" : "1");
+            using (zalreviaMouseRkey)
+            using (RegistryKey appRkey = zalreviaMouseRkey.CreateSubKey("App"))
+            using (RegistryKey applicationRkey = appRkey.CreateSubKey(applicationName))
+            {
+                if (applicationRkey != null)
+                    applicationRkey.SetValue("Enabled", (value == false) ? "0" : "1");
+            }
         }
 
         public static void SetSpecificApplicationFullPath(int productVersion, string applicationName, string value)
@@ -473,9 +494,13 @@ namespace BrisaTia
             if (zalreviaMouseRkey == null)
                 return;
 
-            zalreviaMouseRkey = zalreviaMouseRkey.CreateSubKey("App").CreateSubKey(applicationName);
-            if (zalreviaMouseRkey != null)
-                zalreviaMouseRkey.SetValue("AppFullPath", value);
+            using (zalreviaMouseRkey)
+            using (RegistryKey appRkey = zalreviaMouseRkey.CreateSubKey("App"))
+            using (RegistryKey applicationRkey = appRkey.CreateSubKey(applicationName))
+            {
+                if (applicationRkey != null)
+                    applicationRkey.SetValue("AppFullPath", value);
+            }
         }
 
 
@@ -489,22 +514,26 @@ namespace BrisaTia
         {
             get
             {
-                RegistryKey zalreviaMouseRkey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Rentador" + @"\Rentador Mouse Manager", false);
-                if (zalreviaMouseRkey == null)
-                    return 0xFF;
+                using (RegistryKey zalreviaMouseRkey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Rentador" + @"\Rentador Mouse Manager", false))
+                {
+                    if (zalreviaMouseRkey == null)
+                        return 0xFF;
 
-                object val = zalreviaMouseRkey.GetValue("EyeComfort");
-                if (val != null)
-                    return Convert.ToInt32(val);
+                    object val = zalreviaMouseRkey.GetValue("EyeComfort");
+                    if (val != null)
+                        return Convert.ToInt32(val);
+                }
 
                 return 0xFF;
             }
 
             set
             {
-                RegistryKey zalreviaMouseRkey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Rentador" + @"\Rentador Mouse Manager", true);
-                if (zalreviaMouseRkey != null)
-                    zalreviaMouseRkey.SetValue("EyeComfort", value, RegistryValueKind.DWord);
+                using (RegistryKey zalreviaMouseRkey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Rentador" + @"\Rentador Mouse Manager", true))
+                {
+                    if (zalreviaMouseRkey != null)
+                        zalreviaMouseRkey.SetValue("EyeComfort", value, RegistryValueKind.DWord);
+                }
             }
         }
 
@@ -690,19 +719,23 @@ namespace BrisaTia
         /// </summary>
         public static bool CheckAppName(string fileName)
         {
-            RegistryKey zalreviaMouseRkey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Rentador" + @"\Rentador Mouse Manager\App");
-            if (zalreviaMouseRkey == null)
-                return false;
-
-            string[] names = zalreviaMouseRkey.GetSubKeyNames();
-            foreach (string name in names)
+            using (RegistryKey zalreviaMouseRkey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Rentador" + @"\Rentador Mouse Manager\App"))
             {
-                string fullPath = (string)zalreviaMouseRkey.OpenSubKey(name).GetValue("AppFullPath");
-                if ((fullPath != null) && (fullPath.IndexOf(fileName, 0, StringComparison.CurrentCultureIgnoreCase) != -1))
-                    return true;
-            }
+                if (zalreviaMouseRkey == null)
+                    return false;
 
-            return false;
+                string[] names = zalreviaMouseRkey.GetSubKeyNames();
+                foreach (string name in names)
+                {
+                    string fullPath;
+                    using (RegistryKey applicationRkey = zalreviaMouseRkey.OpenSubKey(name))
+                        fullPath = (string)applicationRkey.GetValue("AppFullPath");
+                    if ((fullPath != null) && (fullPath.IndexOf(fileName, 0, StringComparison.CurrentCultureIgnoreCase) != -1))
+                        return true;
+                }
+
+                return false;
+            }
         }
     }
 }
