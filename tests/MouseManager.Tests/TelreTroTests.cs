@@ -16,6 +16,7 @@ namespace MouseManager.Tests
     public class TelreTroTests : RegistryTest, IDisposable
     {
         private static readonly string HelperLog = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PelvoVia.log");
+        private static readonly string RebootFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "reboot.dat");
         private readonly DevicesFile devices = new DevicesFile();
         private readonly UpdateDeviceDetector detector = new UpdateDeviceDetector();
         private readonly long logLength = File.Exists(HelperLog) ? new FileInfo(HelperLog).Length : 0;
@@ -43,8 +44,9 @@ namespace MouseManager.Tests
         }
 
         [Fact]
-        public void ASupportedMouseRunsTheHelperOnceEvenAfterASecondStart()
+        public void ASupportedMouseRunsTheHelperOnceEvenAfterASecondStartThenClearsTheRebootFile()
         {
+            File.WriteAllText(RebootFile, "");
             detector.Start();
             detector.Start();
             devices.AddMouse("1a7c", "0192", "Rentador VerticalMouse 4 (left handed)", 0);
@@ -53,6 +55,7 @@ namespace MouseManager.Tests
             Thread.Sleep(3000);
             Assert.EndsWith("isFirstPlugin True Rentador VerticalMouse 4 (left handed)", Assert.Single(HelperRuns()));
             Assert.False(RegistryUtils.GetIsFirstPluginFromRegistry());
+            Assert.False(File.Exists(RebootFile));
         }
 
         [Fact]

@@ -56,9 +56,8 @@ namespace BeltaTro
         }
 
         /// <summary>
-        /// The flag is set before the API call, so a failed call still counts as disabled and a
-        /// second call returns SUCCESS without retrying. Close will then call
-        /// RegEnableReflectionKey anyway.
+        /// The flag is set only when the API call succeeds, so a failed call is tried again on the
+        /// next one, and Close turns reflection back on only where it was turned off.
         /// </summary>
         public uint DisableReflection()
         {
@@ -66,8 +65,8 @@ namespace BeltaTro
 
             if ( !RedirectionDisabled )
             {
-                RedirectionDisabled = true;
                 ret_code = RegistryInterop.RegDisableReflectionKey( BaseKey );
+                RedirectionDisabled = ( ret_code == SUCCESS );
             }
 
             if ( ret_code != SUCCESS )

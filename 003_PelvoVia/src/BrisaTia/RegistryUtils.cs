@@ -287,21 +287,22 @@ namespace BrisaTia
         {
             string productVersionKeyPath = @"SOFTWARE\Rentador\Rentador Mouse Manager\" + productVersion + subPath;
 
-            RegistryKey productVersionKey = Registry.CurrentUser.OpenSubKey(productVersionKeyPath);
-
-            if (productVersionKey == null)
+            using (RegistryKey productVersionKey = Registry.CurrentUser.OpenSubKey(productVersionKeyPath))
             {
-                return string.Empty;
+                if (productVersionKey == null)
+                {
+                    return string.Empty;
+                }
+
+                object value = productVersionKey.GetValue(optionName);
+
+                if (value == null)
+                {
+                    return string.Empty;
+                }
+
+                return value.ToString();
             }
-
-            object value = productVersionKey.GetValue(optionName);
-
-            if (value == null)
-            {
-                return string.Empty;
-            }
-
-            return value.ToString();
         }
 
         /// <summary>
@@ -317,11 +318,12 @@ namespace BrisaTia
                 productVersionKeyPath += @"\App\" + forApplication;
             }
 
-            RegistryKey productVersionKey = Registry.CurrentUser.OpenSubKey(productVersionKeyPath, true);
-
-            if (productVersionKey != null)
+            using (RegistryKey productVersionKey = Registry.CurrentUser.OpenSubKey(productVersionKeyPath, true))
             {
-                productVersionKey.SetValue(optionName, value);
+                if (productVersionKey != null)
+                {
+                    productVersionKey.SetValue(optionName, value);
+                }
             }
         }
 
@@ -344,46 +346,58 @@ namespace BrisaTia
             if (forApplication.Length > 0)
             {
                 string specProductVersionKeyPath = @"App\" + forApplication;
-                productVersionKey = productVersionKey.CreateSubKey(specProductVersionKeyPath);
+                RegistryKey baseKey = productVersionKey;
+                productVersionKey = baseKey.CreateSubKey(specProductVersionKeyPath);
+                baseKey.Close();
             }
 
-            if(productVersionKey != null)
+            using (productVersionKey)
             {
-                productVersionKey.SetValue(optionName, value);
+                if(productVersionKey != null)
+                {
+                    productVersionKey.SetValue(optionName, value);
+                }
             }
         }
 
         public static string[] GetSpecificApplications(int productVersion) 
         {
             string productVersionKeyPath = @"SOFTWARE\Rentador\Rentador Mouse Manager\" + productVersion + @"\App\";
-            RegistryKey productVersionKey = Registry.CurrentUser.OpenSubKey(productVersionKeyPath);
-            if (productVersionKey == null)
+            using (RegistryKey productVersionKey = Registry.CurrentUser.OpenSubKey(productVersionKeyPath))
             {
-                // An empty array rather than null, so callers can loop over the result without a
-                // check.
-                return new string[0];
+                if (productVersionKey == null)
+                {
+                    // An empty array rather than null, so callers can loop over the result without a
+                    // check.
+                    return new string[0];
+                }
+                return productVersionKey.GetSubKeyNames();
             }
-            return productVersionKey.GetSubKeyNames();
         }
 
         public static void DeleteAllSpecificApplications(int productVersion) 
         {
-            RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Rentador\Rentador Mouse Manager\" + productVersion, true);
-            // Requires the version key to exist, because the result of OpenSubKey is used without
-            // a check.
-            if (key.OpenSubKey("App", true) != null) 
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Rentador\Rentador Mouse Manager\" + productVersion, true))
+            // A missing version key, like a missing App key, leaves nothing to delete.
+            using (RegistryKey appKey = key == null ? null : key.OpenSubKey("App", true))
             {
-                key.DeleteSubKeyTree("App");
+                if (appKey != null) 
+                {
+                    key.DeleteSubKeyTree("App");
+                }
             }
         }
 
         //Specific app for mouse exe 
         public static void DeleteAllSpecificApplicationsForMouseExec()
         {
-            RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Rentador\Rentador Mouse Manager", true);
-            if (key.OpenSubKey("App", true) != null)
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Rentador\Rentador Mouse Manager", true))
+            using (RegistryKey appKey = key == null ? null : key.OpenSubKey("App", true))
             {
-                key.DeleteSubKeyTree("App");
+                if (appKey != null)
+                {
+                    key.DeleteSubKeyTree("App");
+                }
             }
         }
 
@@ -410,17 +424,19 @@ namespace BrisaTia
         public static string GetSpecificApplicationFullPath(int productVersion, string applicationName)
         {
             string productVersionKeyPath = @"SOFTWARE\Rentador\Rentador Mouse Manager\" + productVersion + @"\App\" + applicationName;
-            RegistryKey productVersionKey = Registry.CurrentUser.OpenSubKey(productVersionKeyPath);
-            if (productVersionKey == null)
+            using (RegistryKey productVersionKey = Registry.CurrentUser.OpenSubKey(productVersionKeyPath))
             {
-                return string.Empty;
+                if (productVersionKey == null)
+                {
+                    return string.Empty;
+                }
+                object value = productVersionKey.GetValue("AppFullPath");
+                if (value == null)
+                {
+                    return string.Empty;
+                }
+                return value.ToString();
             }
-            object value = productVersionKey.GetValue("AppFullPath");
-            if (value == null)
-            {
-                return string.Empty;
-            }
-            return value.ToString();
         }
 
         /// <summary>
@@ -430,17 +446,19 @@ namespace BrisaTia
         public static bool GetSpecificApplicationEnableStatus(int productVersion, string applicationName)
         {
             string productVersionKeyPath = @"SOFTWARE\Rentador\Rentador Mouse Manager\" + productVersion + @"\App\" + applicationName;
-            RegistryKey productVersionKey = Registry.CurrentUser.OpenSubKey(productVersionKeyPath);
-            if (productVersionKey == null)
+            using (RegistryKey productVersionKey = Registry.CurrentUser.OpenSubKey(productVersionKeyPath))
             {
-                return false;
+                if (productVersionKey == null)
+                {
+                    return false;
+                }
+                object regValue = productVersionKey.GetValue("Enabled");
+                if (regValue != null)
+                {
+                    return (Convert.ToInt32(regValue) != 0);
+                }
+                return true;
             }
-            object regValue = productVersionKey.GetValue("Enabled");
-            if (regValue != null)
-            {
-                return (Convert.ToInt32(regValue) != 0);
-            }
-            return true;
         }
 
         public static void SetSpecificApplicationEnableStatus(int productVersion, string applicationName, bool value)
@@ -460,10 +478,14 @@ namespace BrisaTia
             }
             // Any level that CreateSubKey cannot create throws here rather than returning null,
             // and nothing catches it.
-            productVersionKey = productVersionKey.CreateSubKey("App").CreateSubKey(applicationName);
-            if (productVersionKey != null)
+            using (productVersionKey)
+            using (RegistryKey appKey = productVersionKey.CreateSubKey("App"))
+            using (RegistryKey applicationKey = appKey.CreateSubKey(applicationName))
             {
-                productVersionKey.SetValue("Enabled", value ? "1" : "0");
+                if (applicationKey != null)
+                {
+                    applicationKey.SetValue("Enabled", value ? "1" : "0");
+                }
             }
         }
 
@@ -484,10 +506,14 @@ namespace BrisaTia
             }
             // Same layout and rules as SetSpecificApplicationEnableStatus: version 0 means the
             // base key.
-            productVersionKey = productVersionKey.CreateSubKey("App").CreateSubKey(applicationName);
-            if (productVersionKey != null)
+            using (productVersionKey)
+            using (RegistryKey appKey = productVersionKey.CreateSubKey("App"))
+            using (RegistryKey applicationKey = appKey.CreateSubKey(applicationName))
             {
-                productVersionKey.SetValue("AppFullPath", value);
+                if (applicationKey != null)
+                {
+                    applicationKey.SetValue("AppFullPath", value);
+                }
             }
         }
 
@@ -504,29 +530,33 @@ namespace BrisaTia
         {
             get
             {
-                RegistryKey keySubValue = Registry.CurrentUser.OpenSubKey(ZALREVIA_MM_PATH);
-                if (keySubValue == null)
-                {                    
-                    // 0xFF (255) is returned both when the key is missing and when the value is
-                    // missing, so callers cannot tell these cases apart.
-                    return 0xFF;
-                }
-                object value = keySubValue.GetValue(EYE_COMFORT_REGISTRY);
-                if (value != null)
+                using (RegistryKey keySubValue = Registry.CurrentUser.OpenSubKey(ZALREVIA_MM_PATH))
                 {
-                    return Convert.ToInt32(value);
+                    if (keySubValue == null)
+                    {                    
+                        // 0xFF (255) is returned both when the key is missing and when the value is
+                        // missing, so callers cannot tell these cases apart.
+                        return 0xFF;
+                    }
+                    object value = keySubValue.GetValue(EYE_COMFORT_REGISTRY);
+                    if (value != null)
+                    {
+                        return Convert.ToInt32(value);
+                    }
                 }
                 return 0xFF;
             }
 
             set
             {
-                RegistryKey keySubValue = Registry.CurrentUser.OpenSubKey(ZALREVIA_MM_PATH, true);
-                if (keySubValue != null)
+                using (RegistryKey keySubValue = Registry.CurrentUser.OpenSubKey(ZALREVIA_MM_PATH, true))
                 {
-                    // Stored as a DWord. The setter does not create the key; if it is absent,
-                    // nothing is written.
-                    keySubValue.SetValue(EYE_COMFORT_REGISTRY, value, RegistryValueKind.DWord);
+                    if (keySubValue != null)
+                    {
+                        // Stored as a DWord. The setter does not create the key; if it is absent,
+                        // nothing is written.
+                        keySubValue.SetValue(EYE_COMFORT_REGISTRY, value, RegistryValueKind.DWord);
+                    }
                 }
             }
         }
@@ -730,23 +760,27 @@ namespace BrisaTia
         {
             // Only the base App key is searched, not the versioned ones. A missing key means no
             // match.
-            RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Rentador\Rentador Mouse Manager\App");
-            if (key == null)
-                return false;
-
-            string[] subKeys = key.GetSubKeyNames();
-
-            foreach (string productVersionName in subKeys)
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Rentador\Rentador Mouse Manager\App"))
             {
-                string filePathName = (string)key.OpenSubKey(productVersionName).GetValue("AppFullPath");
-                // This is a case-insensitive substring match on the stored full path. For example,
-                // "pad.exe" matches "C:\Windows\notepad.exe".
-                if (filePathName != null && filePathName.IndexOf(fileName, 0, StringComparison.CurrentCultureIgnoreCase) != (-1))
+                if (key == null)
+                    return false;
+
+                string[] subKeys = key.GetSubKeyNames();
+
+                foreach (string productVersionName in subKeys)
                 {
-                    return true;
+                    string filePathName;
+                    using (RegistryKey applicationKey = key.OpenSubKey(productVersionName))
+                        filePathName = (string)applicationKey.GetValue("AppFullPath");
+                    // This is a case-insensitive substring match on the stored full path. For example,
+                    // "pad.exe" matches "C:\Windows\notepad.exe".
+                    if (filePathName != null && filePathName.IndexOf(fileName, 0, StringComparison.CurrentCultureIgnoreCase) != (-1))
+                    {
+                        return true;
+                    }
                 }
+                return false;
             }
-            return false;
         }
 
         #endregion

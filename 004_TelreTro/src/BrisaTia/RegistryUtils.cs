@@ -303,15 +303,17 @@ namespace BrisaTia
         public static string GetMouseButtonOption(int productVersion, string optionName, string subPath="") // For Exec
         {
             string subKey = @"SOFTWARE\Rentador\Rentador Mouse Manager\" + productVersion + subPath;
-            RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subKey);
-            if (key == null)
-                return string.Empty;
+            using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subKey))
+            {
+                if (key == null)
+                    return string.Empty;
 
-            var result = key.GetValue(optionName);
-            if (result == null)
-                return string.Empty;
+                var result = key.GetValue(optionName);
+                if (result == null)
+                    return string.Empty;
 
-            return result.ToString();
+                return result.ToString();
+            }
         }
 
         /// <summary>
@@ -327,10 +329,12 @@ namespace BrisaTia
                 subKey += @"\App\" + forApplication;
             }
 
-            RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subKey, true);
-            if (key != null)
+            using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subKey, true))
             {
-                key.SetValue(optionName, value);
+                if (key != null)
+                {
+                    key.SetValue(optionName, value);
+                }
             }
         }
 
@@ -347,12 +351,17 @@ namespace BrisaTia
             if (forApplication.Length > 0)
             {
                 string app = @"App\" + forApplication;
-                key = key.CreateSubKey(app);
+                RegistryKey productKey = key;
+                key = productKey.CreateSubKey(app);
+                productKey.Close();
             }
              
-            if (key != null)
+            using (key)
             {
-                key.SetValue(optionName, value);
+                if (key != null)
+                {
+                    key.SetValue(optionName, value);
+                }
             }
         }
 
@@ -363,40 +372,42 @@ namespace BrisaTia
         public static string[] GetSpecificApplications(int productVersion)
         {
             string subKey = @"SOFTWARE\Rentador\Rentador Mouse Manager\" + productVersion + @"\App\";
-            RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subKey);
-            if (key == null)
-                return new string[0];
+            using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subKey))
+            {
+                if (key == null)
+                    return new string[0];
 
-            return key.GetSubKeyNames();
+                return key.GetSubKeyNames();
+            }
         }
 
         /// <summary>
-        /// Precondition: the version key must exist, because productKey is used without a null
-        /// check.
+        /// A missing version key, like a missing App key, leaves nothing to delete.
         /// </summary>
         public static void DeleteAllSpecificApplications(int productVersion)
         {
             string subKey = @"SOFTWARE\Rentador\Rentador Mouse Manager\" + productVersion + @"\App\";
-            RegistryKey productKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Rentador\Rentador Mouse Manager\" + productVersion, true);
+            using (RegistryKey productKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Rentador\Rentador Mouse Manager\" + productVersion, true))
             // Opened only to test whether App exists before DeleteSubKeyTree is called.
-            RegistryKey key = productKey.OpenSubKey(@"App", true);
-
-            if (key != null)
-                productKey.DeleteSubKeyTree(@"App");
+            using (RegistryKey key = productKey == null ? null : productKey.OpenSubKey(@"App", true))
+            {
+                if (key != null)
+                    productKey.DeleteSubKeyTree(@"App");
+            }
         }
 
         /// <summary>
-        /// Same as DeleteAllSpecificApplications for the version-less layout. The product key must
-        /// exist.
+        /// Same as DeleteAllSpecificApplications for the version-less layout.
         /// </summary>
         public static void DeleteAllSpecificApplicationsForMouseExec()
         {
             string subKey = @"SOFTWARE\Rentador\Rentador Mouse Manager";
-            RegistryKey productKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subKey, true);
-            RegistryKey key = productKey.OpenSubKey(@"App", true);
-
-            if (key != null)
-                productKey.DeleteSubKeyTree(@"App");
+            using (RegistryKey productKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subKey, true))
+            using (RegistryKey key = productKey == null ? null : productKey.OpenSubKey(@"App", true))
+            {
+                if (key != null)
+                    productKey.DeleteSubKeyTree(@"App");
+            }
         }
 
         /// <summary>
@@ -425,15 +436,17 @@ namespace BrisaTia
         public static string GetSpecificApplicationFullPath(int productVersion, string applicationName)
         {
             string subKey = @"SOFTWARE\Rentador\Rentador Mouse Manager\" + productVersion + @"\App\" + applicationName;
-            RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subKey);
-            if (key == null)
-                return string.Empty;
+            using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subKey))
+            {
+                if (key == null)
+                    return string.Empty;
 
-            var result = key.GetValue("AppFullPath");
-            if (result == null)
-                return string.Empty;
+                var result = key.GetValue("AppFullPath");
+                if (result == null)
+                    return string.Empty;
 
-            return result.ToString();
+                return result.ToString();
+            }
         }
 
         /// <summary>
@@ -444,15 +457,17 @@ namespace BrisaTia
         {
             bool defaultValue = true;
             string subKey = @"SOFTWARE\Rentador\Rentador Mouse Manager\" + productVersion + @"\App\" + applicationName;
-            RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subKey);
-            if (key == null)
-                return false;
+            using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subKey))
+            {
+                if (key == null)
+                    return false;
 
-            var result = key.GetValue("Enabled");
-            if (result == null)
-                return defaultValue;
+                var result = key.GetValue("Enabled");
+                if (result == null)
+                    return defaultValue;
 
-            return (Convert.ToInt32(result)) != 0;
+                return (Convert.ToInt32(result)) != 0;
+            }
         }
         /// <summary>
         /// A productVersion of 0 selects the flat layout under the product key itself, and any
@@ -474,10 +489,14 @@ namespace BrisaTia
             if (key == null)
                 return;
 
-            key = key.CreateSubKey("App").CreateSubKey(applicationName);
-            if (key != null)
+            using (key)
+            using (RegistryKey appKey = key.CreateSubKey("App"))
+            using (RegistryKey applicationKey = appKey.CreateSubKey(applicationName))
             {
-                key.SetValue("Enabled", value == false ? "0" : "1");
+                if (applicationKey != null)
+                {
+                    applicationKey.SetValue("Enabled", value == false ? "0" : "1");
+                }
             }
         }
         /// <summary>
@@ -499,10 +518,14 @@ namespace BrisaTia
             if (key == null)
                 return;
 
-            key = key.CreateSubKey("App").CreateSubKey(applicationName);
-            if (key != null)
+            using (key)
+            using (RegistryKey appKey = key.CreateSubKey("App"))
+            using (RegistryKey applicationKey = appKey.CreateSubKey(applicationName))
             {
-                key.SetValue("AppFullPath", value);
+                if (applicationKey != null)
+                {
+                    applicationKey.SetValue("AppFullPath", value);
+                }
             }
         }
 
@@ -516,23 +539,27 @@ namespace BrisaTia
             get
             {
                 string subKey = @"SOFTWARE\Rentador\Rentador Mouse Manager";
-                RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subKey,false);
-                if (key == null)
-                    return 0xff;
+                using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subKey,false))
+                {
+                    if (key == null)
+                        return 0xff;
 
-                var result = key.GetValue("EyeComfort");
-                if (result == null)
-                    return 0xff;
+                    var result = key.GetValue("EyeComfort");
+                    if (result == null)
+                        return 0xff;
 
-                return (Convert.ToInt32(result));
+                    return (Convert.ToInt32(result));
+                }
             }
             set
             {
                 string subKey = @"SOFTWARE\Rentador\Rentador Mouse Manager";
-                RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subKey, true);
-                if (key != null)
+                using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subKey, true))
                 {
-                    key.SetValue("EyeComfort", value, RegistryValueKind.DWord);
+                    if (key != null)
+                    {
+                        key.SetValue("EyeComfort", value, RegistryValueKind.DWord);
+                    }
                 }
             }
         }
@@ -713,18 +740,22 @@ namespace BrisaTia
         /// </summary>
         public static bool CheckAppName(string fileName)
         {
-            RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Rentador\Rentador Mouse Manager\App");
-            if (key == null) return false;
-            string[] appKeys = key.GetSubKeyNames();
-            foreach (string appKey in appKeys)
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Rentador\Rentador Mouse Manager\App"))
             {
-                string appFullPath = (string)key.OpenSubKey(appKey).GetValue("AppFullPath");
-                if (appFullPath != null && appFullPath.IndexOf(fileName, 0, StringComparison.CurrentCultureIgnoreCase) != -1) // partial match
+                if (key == null) return false;
+                string[] appKeys = key.GetSubKeyNames();
+                foreach (string appKey in appKeys)
                 {
-                    return true;
+                    string appFullPath;
+                    using (RegistryKey applicationKey = key.OpenSubKey(appKey))
+                        appFullPath = (string)applicationKey.GetValue("AppFullPath");
+                    if (appFullPath != null && appFullPath.IndexOf(fileName, 0, StringComparison.CurrentCultureIgnoreCase) != -1) // partial match
+                    {
+                        return true;
+                    }
                 }
+                return false;
             }
-            return false;
         }
     }
 }

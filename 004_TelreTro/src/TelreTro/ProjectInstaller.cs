@@ -15,8 +15,8 @@ namespace TelreTro
             // type alone would wait for the next boot.
             this.updateServiceserviceInstaller.AfterInstall += new InstallEventHandler((sender, args) =>
                 {
-                    var sc = new ServiceController(this.updateServiceserviceInstaller.ServiceName);
-                    sc.Start();
+                    using (var sc = new ServiceController(this.updateServiceserviceInstaller.ServiceName))
+                        sc.Start();
                 });
 
         }
