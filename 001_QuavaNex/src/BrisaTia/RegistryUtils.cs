@@ -267,13 +267,15 @@ namespace BrisaTia
             // subPath is appended as-is, so it must begin with a backslash, e.g.
             // "\App\notepad.exe".
             string name = "SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + (object)productVersion + subPath;
-            RegistryKey registryKey1 = Registry.CurrentUser.OpenSubKey(name);
-            if (registryKey1 == null)
-                return string.Empty;
-            object obj = registryKey1.GetValue(optionName);
-            if (obj == null)
-                return string.Empty;
-            return obj.ToString();
+            using (RegistryKey registryKey1 = Registry.CurrentUser.OpenSubKey(name))
+            {
+                if (registryKey1 == null)
+                    return string.Empty;
+                object obj = registryKey1.GetValue(optionName);
+                if (obj == null)
+                    return string.Empty;
+                return obj.ToString();
+            }
         }
 
         // Set mouse button option
@@ -286,10 +288,12 @@ namespace BrisaTia
                 name = name + "\\App\\" + forApplication;
             // OpenSubKey never creates keys, so nothing is written unless the version or
             // application key already exists.
-            RegistryKey registryKey = Registry.CurrentUser.OpenSubKey(name, true);
-            if (registryKey == null)
-                return;
-            registryKey.SetValue(optionName, value);
+            using (RegistryKey registryKey = Registry.CurrentUser.OpenSubKey(name, true))
+            {
+                if (registryKey == null)
+                    return;
+                registryKey.SetValue(optionName, value);
+            }
         }
 
         public static void SetMouseButtonOptionForMouseExec(string optionName, string value, string forApplication = "")
@@ -301,40 +305,53 @@ namespace BrisaTia
             {
                 string name = "App\\" + forApplication;
                 // Unlike SetMouseButtonOption, this creates the App\<name> key when it is missing.
-                registryKey1 = registryKey1.CreateSubKey(name);
+                RegistryKey registryKey2 = registryKey1;
+                registryKey1 = registryKey2.CreateSubKey(name);
+                registryKey2.Close();
             }
-            if (registryKey1 == null)
-                return;
-            registryKey1.SetValue(optionName, value);
+            using (registryKey1)
+            {
+                if (registryKey1 == null)
+                    return;
+                registryKey1.SetValue(optionName, value);
+            }
         }
 
         // Get a list of specific application name that has been overrode, the names are application names not application path
         public static string[] GetSpecificApplications(int productVersion)
         {
             string name = "SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + (object)productVersion + "\\App\\";
-            RegistryKey registryKey = Registry.CurrentUser.OpenSubKey(name);
-            if (registryKey == null)
-                return new string[0];
-            // Returns subkey names only, or an empty array when there is no App key.
-            return registryKey.GetSubKeyNames();
+            using (RegistryKey registryKey = Registry.CurrentUser.OpenSubKey(name))
+            {
+                if (registryKey == null)
+                    return new string[0];
+                // Returns subkey names only, or an empty array when there is no App key.
+                return registryKey.GetSubKeyNames();
+            }
         }
 
         public static void DeleteAllSpecificApplications(int productVersion)
         {
-            RegistryKey registryKey1 = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + (object)productVersion, true);
+            using (RegistryKey registryKey1 = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + (object)productVersion, true))
             // The App key is checked first because DeleteSubKeyTree throws when the named subkey
             // does not exist.
-            if (registryKey1 == null || registryKey1.OpenSubKey("App", true) == null)
-                return;
-            registryKey1.DeleteSubKeyTree("App");
+            using (RegistryKey registryKey2 = registryKey1 == null ? null : registryKey1.OpenSubKey("App", true))
+            {
+                if (registryKey2 == null)
+                    return;
+                registryKey1.DeleteSubKeyTree("App");
+            }
         }
 
         public static void DeleteAllSpecificApplicationsForMouseExec()
         {
-            RegistryKey registryKey1 = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager", true);
-            if (registryKey1 == null || registryKey1.OpenSubKey("App", true) == null)
-                return;
-            registryKey1.DeleteSubKeyTree("App");
+            using (RegistryKey registryKey1 = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager", true))
+            using (RegistryKey registryKey2 = registryKey1 == null ? null : registryKey1.OpenSubKey("App", true))
+            {
+                if (registryKey2 == null)
+                    return;
+                registryKey1.DeleteSubKeyTree("App");
+            }
         }
 
         public static void DeleteSpecificApplicationForMouseExec(string applicationName)
@@ -359,27 +376,31 @@ namespace BrisaTia
         public static string GetSpecificApplicationFullPath(int productVersion, string applicationName)
         {
             string name = "SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + (object)productVersion + "\\App\\" + applicationName;
-            RegistryKey registryKey = Registry.CurrentUser.OpenSubKey(name);
-            if (registryKey == null)
-                return string.Empty;
-            object obj = registryKey.GetValue("AppFullPath");
-            if (obj == null)
-                return string.Empty;
-            return obj.ToString();
+            using (RegistryKey registryKey = Registry.CurrentUser.OpenSubKey(name))
+            {
+                if (registryKey == null)
+                    return string.Empty;
+                object obj = registryKey.GetValue("AppFullPath");
+                if (obj == null)
+                    return string.Empty;
+                return obj.ToString();
+            }
         }
 
         public static bool GetSpecificApplicationEnableStatus(int productVersion, string applicationName)
         {
             string name = "SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + (object)productVersion + "\\App\\" + applicationName;
-            RegistryKey registryKey = Registry.CurrentUser.OpenSubKey(name);
-            // A missing application key counts as disabled.
-            if (registryKey == null)
-                return false;
-            object obj = registryKey.GetValue("Enabled");
-            if (obj != null)
-                return Convert.ToInt32(obj) != 0;
-            // An existing application with no Enabled value counts as enabled.
-            return true;
+            using (RegistryKey registryKey = Registry.CurrentUser.OpenSubKey(name))
+            {
+                // A missing application key counts as disabled.
+                if (registryKey == null)
+                    return false;
+                object obj = registryKey.GetValue("Enabled");
+                if (obj != null)
+                    return Convert.ToInt32(obj) != 0;
+                // An existing application with no Enabled value counts as enabled.
+                return true;
+            }
         }
 
         public static void SetSpecificApplicationEnableStatus(int productVersion, string applicationName, bool value)
@@ -400,10 +421,14 @@ namespace BrisaTia
                 return;
             // CreateSubKey opens or creates both App and the application key, so a first write for
             // a new application succeeds. The root or version key must already exist.
-            RegistryKey registryKey2 = registryKey1.CreateSubKey("App").CreateSubKey(applicationName);
-            if (registryKey2 == null)
-                return;
-            registryKey2.SetValue("Enabled", !value ? (object)"0" : (object)"1");
+            using (registryKey1)
+            using (RegistryKey appKey = registryKey1.CreateSubKey("App"))
+            using (RegistryKey registryKey2 = appKey.CreateSubKey(applicationName))
+            {
+                if (registryKey2 == null)
+                    return;
+                registryKey2.SetValue("Enabled", !value ? (object)"0" : (object)"1");
+            }
         }
 
         public static void SetSpecificApplicationFullPath(int productVersion, string applicationName, string value)
@@ -419,33 +444,41 @@ namespace BrisaTia
             }
             if (registryKey1 == null)
                 return;
-            RegistryKey registryKey2 = registryKey1.CreateSubKey("App").CreateSubKey(applicationName);
-            if (registryKey2 == null)
-                return;
-            registryKey2.SetValue("AppFullPath", value);
+            using (registryKey1)
+            using (RegistryKey appKey = registryKey1.CreateSubKey("App"))
+            using (RegistryKey registryKey2 = appKey.CreateSubKey(applicationName))
+            {
+                if (registryKey2 == null)
+                    return;
+                registryKey2.SetValue("AppFullPath", value);
+            }
         }
 
         public static int EyeComfortSettings
         {
             get
             {
-                RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager", false);
-                if (registryKey == null)
-                    return 255;
-                object obj = registryKey.GetValue("EyeComfort");
-                if (obj != null)
-                    return Convert.ToInt32(obj);
+                using (RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager", false))
+                {
+                    if (registryKey == null)
+                        return 255;
+                    object obj = registryKey.GetValue("EyeComfort");
+                    if (obj != null)
+                        return Convert.ToInt32(obj);
+                }
                 return 255;
             }
             set
             {
                 // Unlike the other setters, this opens rather than creates the key, so the value
                 // is silently dropped if the root key does not exist.
-                RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager", true);
-                if (registryKey == null)
-                    return;
-                // Stored as a DWORD, whereas the other numeric settings are written as strings.
-                registryKey.SetValue("EyeComfort", (object)value, RegistryValueKind.DWord);
+                using (RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager", true))
+                {
+                    if (registryKey == null)
+                        return;
+                    // Stored as a DWORD, whereas the other numeric settings are written as strings.
+                    registryKey.SetValue("EyeComfort", (object)value, RegistryValueKind.DWord);
+                }
             }
         }
 
@@ -615,19 +648,23 @@ namespace BrisaTia
         public static bool CheckAppName(string fileName)
         {
             // Only the unversioned App layout is searched; versioned overrides are not.
-            RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager\\App");
-            if (registryKey == null)
-                return false;
-            foreach (string subKeyName in registryKey.GetSubKeyNames())
+            using (RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager\\App"))
             {
-                string str = (string)registryKey.OpenSubKey(subKeyName).GetValue("AppFullPath");
-                // This is a case-insensitive substring match on the stored path. For example,
-                // "pad.exe" matches "C:\Windows\notepad.exe". Entries without AppFullPath are
-                // skipped.
-                if (str != null && str.IndexOf(fileName, 0, StringComparison.CurrentCultureIgnoreCase) != -1)
-                    return true;
+                if (registryKey == null)
+                    return false;
+                foreach (string subKeyName in registryKey.GetSubKeyNames())
+                {
+                    string str;
+                    using (RegistryKey subKey = registryKey.OpenSubKey(subKeyName))
+                        str = (string)subKey.GetValue("AppFullPath");
+                    // This is a case-insensitive substring match on the stored path. For example,
+                    // "pad.exe" matches "C:\Windows\notepad.exe". Entries without AppFullPath are
+                    // skipped.
+                    if (str != null && str.IndexOf(fileName, 0, StringComparison.CurrentCultureIgnoreCase) != -1)
+                        return true;
+                }
+                return false;
             }
-            return false;
         }
     }
 }
