@@ -59,7 +59,7 @@ namespace MouseManager.Tests
         }
 
         [Fact]
-        public void RestoringDefaultsSelectsTheModelsDefaultFunctions()
+        public void RestoringDefaultsSelectsTheModelsDefaultFunctionsEvenWithoutStoredSettings()
         {
             RegistryUtils.SetMouseButtonOption(4, "MButton1", "47");
             MouseButtonsViewModel buttons = ButtonsTab();
@@ -68,6 +68,12 @@ namespace MouseManager.Tests
             buttons.RestoreDefaultSettings();
 
             Assert.Equal("Left Click", buttons.RegularButtons[buttons.FirstFuctionSelected]);
+
+            Registry.CurrentUser.DeleteSubKeyTree(MouseKey);
+            MouseButtonsViewModel fresh = ButtonsTab();
+            fresh.LoadData(false);
+            fresh.RestoreDefaultSettings();
+            Assert.Equal("Left Click", fresh.RegularButtons[fresh.FirstFuctionSelected]);
         }
 
         [Fact]
@@ -93,6 +99,11 @@ namespace MouseManager.Tests
         [Fact]
         public void TheClickTabSavesAndLoadsItsSettings()
         {
+            Registry.CurrentUser.DeleteSubKeyTree(MouseKey);
+            var fresh = new ClickViewModel();
+            fresh.LoadData(false);
+            Assert.False(fresh.IsLoading);
+
             var click = new ClickViewModel { ClickLock = true, UpDownClickLock = 2.5m, AutoClick = true, SingleClick = false, DoubleClick = true };
             click.SaveChanges();
 
@@ -220,20 +231,25 @@ namespace MouseManager.Tests
             var dialog = new CustomizeFunctionViewModel(null, new KeyStrokeRecordingViewModel(), new LaunchApplicationViewModel());
             // Activation loads the list after subscribing to the shared dialogs through WPF's
             // generic WeakEventManager, which Mono lacks; the list is loaded as activation does.
-            typeof(CustomizeFunctionViewModel).GetMethod("FetchRegistration", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(dialog, new object[] { @"\App" });
+            // A second activation lists each program once.
+            for (int activation = 0; activation < 2; activation++)
+                typeof(CustomizeFunctionViewModel).GetMethod("FetchRegistration", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(dialog, new object[] { @"\App" });
             Assert.Equal(2, dialog.Programs.Count);
 
-            dialog.SelectedProgramIndex = dialog.Programs.ToList().FindIndex(p => p.ApplicationName == "notepad");
+            // The first program listed is deleted, and the other takes its place in the panels.
+            string kept = dialog.Programs[1].ApplicationName, deleted = dialog.Programs[0].ApplicationName;
+            dialog.SelectedProgramIndex = 1;
             dialog.SelectedIndexChanged(nameof(dialog.SecondFuctionSelected), 47);
-            dialog.SelectedProgramIndex = dialog.Programs.ToList().FindIndex(p => p.ApplicationName == "calc");
+            dialog.SelectedProgramIndex = 0;
             dialog.Delete();
+            Assert.Equal(47, dialog.SecondFuctionSelected);
             dialog.Sumbit();
 
-            Assert.Equal(new[] { "notepad" }, RegistryUtils.GetSpecificApplications(5));
-            Assert.Equal("47", RegistryUtils.GetMouseButtonOption(4, "MButton2", @"\App\notepad"));
-            Assert.Equal("47", RegistryUtils.GetMouseButtonOption(5, "MButton2", @"\App\notepad"));
-            Assert.Equal("47", User(@"\App\notepad").GetValue("MButton2"));
-            Assert.Null(User(@"\App\calc"));
+            Assert.Equal(new[] { kept }, RegistryUtils.GetSpecificApplications(5));
+            Assert.Equal("47", RegistryUtils.GetMouseButtonOption(4, "MButton2", @"\App\" + kept));
+            Assert.Equal("47", RegistryUtils.GetMouseButtonOption(5, "MButton2", @"\App\" + kept));
+            Assert.Equal("47", User(@"\App\" + kept).GetValue("MButton2"));
+            Assert.Null(User(@"\App\" + deleted));
         }
     }
 }

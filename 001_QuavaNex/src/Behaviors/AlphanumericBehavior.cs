@@ -26,6 +26,7 @@ namespace QuavaNex.Behaviors
                 return;
 
             string value = textBox.Text;
+            int caret = textBox.SelectionStart;
             StringBuilder result = new StringBuilder(value.Length);
 
             foreach (char character in value)
@@ -38,8 +39,9 @@ namespace QuavaNex.Behaviors
 
             // Assigning Text raises TextChanged again; that pass finds only digits.
             textBox.Text = result.ToString();
-            // Replacing Text moves the caret, so put it after the last character.
-            textBox.SelectionStart = textBox.Text.Length;
+            // Replacing Text moves the caret, so put it back where it was, less the characters
+            // removed, which the edit put before it.
+            textBox.SelectionStart = System.Math.Max(0, caret - (value.Length - result.Length));
         }
 
         protected override void OnDetaching()

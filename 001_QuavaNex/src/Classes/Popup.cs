@@ -18,7 +18,7 @@ namespace QuavaNex.Classes
 
         // GetView() Added to Link the View - ViewModel.
 
-        private Popup _popup;
+        private object _popup;
         public override object GetView(object context = null)
         {
             return _popup;
@@ -26,12 +26,11 @@ namespace QuavaNex.Classes
 
         public void AttachView(object view, object context = null)
         {
-            Popup popup = view as Popup;
-            // A view that is not a Popup is ignored and the earlier one kept, but ViewAttached
-            // still fires.
-            if (popup != null)
+            // The view is the dialog's window or control. A null view is ignored and the earlier
+            // one kept, but ViewAttached still fires.
+            if (view != null)
             {
-                _popup = popup;
+                _popup = view;
             }
 
             ViewAttached(this, new ViewAttachedEventArgs {Context = context, View = _popup});

@@ -7,6 +7,7 @@ namespace QuavaNex.ViewModels
     using Properties;
     using System;
     using System.Collections.Generic;
+    using System.Collections.ObjectModel;
     using System.IO;
     using System.Windows.Media;
 
@@ -19,8 +20,8 @@ namespace QuavaNex.ViewModels
         #region Private Fields
 
         /// <summary>
-        /// One player serves both previews. Its MediaEnded handler clears the busy flag and both
-        /// playing flags together.
+        /// One player serves both previews. Its MediaEnded and MediaFailed handler clears the busy
+        /// flag and both playing flags together.
         /// </summary>
         private readonly MediaPlayer _mediaPlayer;
 
@@ -32,7 +33,7 @@ namespace QuavaNex.ViewModels
         /// and full paths picked through the browse dialog. Both reminder selections come from this
         /// one list.
         /// </summary>
-        private List<string> _reminderSongs = new List<string>();
+        private ObservableCollection<string> _reminderSongs = new ObservableCollection<string>();
 
         private bool _breakReminder;
         private bool _resumeReminder;
@@ -73,6 +74,7 @@ namespace QuavaNex.ViewModels
             this.DisplayName = "Break";
             this._mediaPlayer = new MediaPlayer();
             this._mediaPlayer.MediaEnded += this.MediaResumePlayerStop;
+            this._mediaPlayer.MediaFailed += this.MediaResumePlayerStop;
 
             // The media folder is listed here, before LoadData runs, so a stored sound that is
             // already in the folder is not added a second time.
@@ -377,9 +379,9 @@ namespace QuavaNex.ViewModels
 
         /// <summary>
         /// The setter always fires, with no equality check. Entries added in place through Add
-        /// raise no change notice.
+        /// raise the collection's own change notice.
         /// </summary>
-        public List<string> ReminderSongs
+        public ObservableCollection<string> ReminderSongs
         {
             get
             {
@@ -548,7 +550,7 @@ namespace QuavaNex.ViewModels
 
         /// <summary>
         /// Cancelling the dialog changes nothing. The picked full path is appended and selected,
-        /// unless an entry equal to its file name is already listed; in that case nothing is added
+        /// unless an entry for the same file is already listed; in that case nothing is added
         /// and the selection stays.
         /// </summary>
         public void BrowseBreakReminder()
@@ -587,7 +589,7 @@ namespace QuavaNex.ViewModels
 
         /// <summary>
         /// Ignored while any preview plays. The busy flag is set before playback starts and is
-        /// cleared only when the media ends.
+        /// cleared only when the media ends or fails.
         /// </summary>
         public void ResumeReminderPlay()
         {
@@ -636,15 +638,16 @@ namespace QuavaNex.ViewModels
         }
 
         /// <summary>
-        /// Compares only the file-name part of fileName, ignoring case under the current culture.
-        /// For example, D:\Sounds\Notify.WAV matches a listed "notify.wav".
+        /// Compares full paths, ignoring case under the current culture. A listed bare name stands
+        /// for the file in the Windows media folder, so C:\Windows\Media\Notify.WAV matches a
+        /// listed "notify.wav" and D:\Sounds\notify.wav does not.
         /// </summary>
         private bool CheckFileExist(IEnumerable<string> audioFileCollection, string fileName)
         {
             var exist = false;
             foreach (var item in audioFileCollection)
             {
-                if (item.Equals(Path.GetFileName(fileName), StringComparison.CurrentCultureIgnoreCase))
+                if (Path.Combine(Helper.GetWindowsFolderPath(), Resources.media_Folder_Name, item).Equals(fileName, StringComparison.CurrentCultureIgnoreCase))
                 {
                     exist = true;
                 }
@@ -706,8 +709,9 @@ namespace QuavaNex.ViewModels
         }
 
         /// <summary>
-        /// Runs when either preview ends, despite its name. It clears all three flags so that the
-        /// next preview can start. Stop also rewinds the player before the next Open.
+        /// Runs when either preview ends or fails to play, despite its name. It clears all three
+        /// flags so that the next preview can start. Stop also rewinds the player before the next
+        /// Open.
         /// </summary>
         private void MediaResumePlayerStop(object sender, EventArgs e)
         {

@@ -255,9 +255,12 @@ namespace QuavaNex.ViewModels
             {
                 Log.Error(ex.Message);
             }
-
-            // This is also reached after an exception has been caught and logged.
-            this.IsLoading = false;
+            finally
+            {
+                // Also reached after the early return for a missing key, and after an exception
+                // has been caught and logged.
+                this.IsLoading = false;
+            }
         }
 
         #endregion

@@ -503,7 +503,10 @@ namespace QuavaNex.ViewModels
         protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             await base.OnActivateAsync(cancellationToken);
-            // The handlers are held weakly, so the popups do not keep this view model alive.
+            // The handlers are held weakly, so the popups do not keep this view model alive. They
+            // are removed first, so that a second activation does not add them twice.
+            WeakEventManager<KeyStrokeRecordingViewModel, EventArgs>.RemoveHandler(_keyStrokeRecordingViewModelPopup, "CustomProgramsKeyRecordingSubmit", OnKeyRecordingSubmitMessageHandler);
+            WeakEventManager<LaunchApplicationViewModel, EventArgs>.RemoveHandler(_launchApplicationViewModelPopup, "CustomProgramsLaunchApplicationSubmit", OnLaunchApplicationSubmitMessageHandler);
             WeakEventManager<KeyStrokeRecordingViewModel, EventArgs>.AddHandler(_keyStrokeRecordingViewModelPopup, "CustomProgramsKeyRecordingSubmit", OnKeyRecordingSubmitMessageHandler);
             WeakEventManager<LaunchApplicationViewModel, EventArgs>.AddHandler(_launchApplicationViewModelPopup, "CustomProgramsLaunchApplicationSubmit", OnLaunchApplicationSubmitMessageHandler);
             FetchRegistration("\\App");
@@ -601,7 +604,9 @@ namespace QuavaNex.ViewModels
                     {
                         if (index < Programs.Count)
                         {
+                            // The index is unchanged, so the setter does not reload the panels.
                             SelectedProgramIndex = index;
+                            SelectPrograms();
                         }
                         else
                         {
@@ -759,11 +764,13 @@ namespace QuavaNex.ViewModels
         /// <summary>
         /// IsLoading is set first so the property setters run during the load do not open dialogs.
         /// When the registry lists no programs, the method returns with IsLoading still true.
+        /// Programs is emptied first, so a second activation lists each program once.
         /// </summary>
         private void FetchRegistration(string subKey)
         {
             IsLoading = true;
 
+            Programs.Clear();
             InitializeCollection();
             string[] applications = RegistryUtils.GetSpecificApplications(Constants.AppVersion);
 

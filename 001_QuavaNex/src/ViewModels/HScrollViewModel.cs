@@ -321,6 +321,7 @@ namespace QuavaNex.ViewModels
                 }
 
             }
+            IsLoading = false;
             _buttonFunctionList.Add(customFunction);
             return _buttonFunctionList.Count - 1;
         }

@@ -148,7 +148,7 @@ namespace QuavaNex.ViewModels
                     keyValue = 162;
                 }
                 else if (Native.GetAsyncKeyState(System.Windows.Forms.Keys.ControlKey) < 0 &&
-                    (ev.Key == (Key)System.Windows.Forms.Keys.Control || ev.Key == Key.ImeModeChange || ev.Key == Key.Attn))
+                    (ev.Key == Key.RightCtrl || ev.Key == Key.ImeModeChange || ev.Key == Key.Attn))
                 {
                     keyStringValue = "Right Ctrl";
                     keyValue = 163;
@@ -208,7 +208,9 @@ namespace QuavaNex.ViewModels
                 }
                 else
                 {
-                    var strik = RegistryKeyString.Split('+');
+                    // The codes end in '+', so the empty part after the last one is dropped. A key
+                    // held down repeats its code, which is then not added again.
+                    var strik = RegistryKeyString.Split(new[] { '+' }, StringSplitOptions.RemoveEmptyEntries);
                     if (strik == null || strik.Length==0)
                     {
                          KeyCombination = keyStringValue;
@@ -216,7 +218,7 @@ namespace QuavaNex.ViewModels
                     }
                     else if (strik.Length < 64)
                     {
-                         if (!strik[strik.Length - 1].Equals(keyStringValue,StringComparison.CurrentCultureIgnoreCase))
+                         if (!strik[strik.Length - 1].Equals(keyValue.ToString()))
                          {
                              KeyCombination += ("+" + keyStringValue);
                              RegistryKeyString += $"{ keyValue }+";

@@ -447,11 +447,14 @@ namespace QuavaNex.ViewModels
                 FetchFromRegistry(null);
                 _freshinstallFlag = freshinstallFlag;
                 CustomizeButtons = RegistryUtils.CustomizeButtonsRegistry;
-                IsLoading = false;
             }
             catch (Exception e)
             {
                 Log.Error(e.Message);
+            }
+            finally
+            {
+                IsLoading = false;
             }
         }
 
@@ -559,7 +562,10 @@ namespace QuavaNex.ViewModels
         protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             await base.OnActivateAsync(cancellationToken);
-            // Weak handlers keep the long-lived popups from holding this tab alive.
+            // Weak handlers keep the long-lived popups from holding this tab alive. They are
+            // removed first, so that a second activation does not add them twice.
+            WeakEventManager<KeyStrokeRecordingViewModel, EventArgs>.RemoveHandler(_keyStrokeRecordingViewModelPopup, "MouseButtonsKeyRecordingSubmit", OnKeyRecordingSubmitMessageHandler);
+            WeakEventManager<LaunchApplicationViewModel, EventArgs>.RemoveHandler(_launchApplicationViewModelPopup, "MouseButtonsLaunchApplicationSubmit", OnLaunchApplicationSubmitMessageHandler);
             WeakEventManager<KeyStrokeRecordingViewModel, EventArgs>.AddHandler(_keyStrokeRecordingViewModelPopup, "MouseButtonsKeyRecordingSubmit", OnKeyRecordingSubmitMessageHandler);
             WeakEventManager<LaunchApplicationViewModel, EventArgs>.AddHandler(_launchApplicationViewModelPopup, "MouseButtonsLaunchApplicationSubmit", OnLaunchApplicationSubmitMessageHandler);
         }
@@ -601,15 +607,13 @@ namespace QuavaNex.ViewModels
 
             using (RegistryKey key = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager" + (subKey ?? string.Empty)))
             {
-                // If the key is missing, nothing below runs. The button list keeps its current
-                // values and _selectedIndexByTag is not filled, so a later SetData or
-                // SetDefaultValues has no entries to index.
+                // If the key is missing, the icon setting keeps its value; the buttons are still
+                // read from the model's key and _selectedIndexByTag is filled below.
                 if (key == null)
                 {
                     Log.Error("Key not found");
-                    return;
                 }
-                object o = key.GetValue(Constants.RemoveIconOnTaskbar);
+                object o = key?.GetValue(Constants.RemoveIconOnTaskbar);
                 if (o != null)
                 {
                     // SaveButtonSettings writes this value as the string "1" or "0". Any number
