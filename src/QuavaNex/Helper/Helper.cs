@@ -14,8 +14,8 @@ namespace QuavaNex.Helper
         /// <summary>
         /// Codes 300 and 301 stand for left and right click in a stored keystroke.
         /// </summary>
-        private const int LeftClickCode = 300;
-        private const int RightClickCode = 301;
+        public const int LeftClickCode = 300;
+        public const int RightClickCode = 301;
 
         public static string AppVersion()
         {

@@ -185,7 +185,7 @@ namespace QuavaNex.ViewModels
                 }
 
                 // This is sent only after all six values are written.
-                Helper.SendMessageToZalreviaManager(33004, 4);
+                Helper.SendMessageToZalreviaManager(Classes.Constants.CloseProgramCode, 4);
             }
             catch (Exception ex)
             {

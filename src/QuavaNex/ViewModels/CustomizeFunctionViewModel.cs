@@ -466,7 +466,7 @@ namespace QuavaNex.ViewModels
                         }
                     }
 
-                    Helper.Helper.SendMessageToZalreviaManager(33004, 1);
+                    Helper.Helper.SendMessageToZalreviaManager(Constants.CloseProgramCode, 1);
                 }
                 else
                 {
@@ -992,12 +992,12 @@ namespace QuavaNex.ViewModels
             {
                 // Function 31 opens the keystroke recorder and function 32 the application picker.
                 // Any other value opens nothing.
-                if (buttonValue.Function.Equals(31))
+                if (buttonValue.Function.Equals((int)BrisaTia.Constants.ButtonFunctions.FI_KEYSTROKERECORDING))
                 {
                     ShowKeyStrokeRecording(tag, buttonValue);
                     FireSettingsChangedEvent();
                 }
-                else if (buttonValue.Function.Equals(32))
+                else if (buttonValue.Function.Equals((int)BrisaTia.Constants.ButtonFunctions.FI_LAUNCHAPPLICATION))
                 {
                     ShowLaunchApplication(tag, buttonValue);
                     FireSettingsChangedEvent();

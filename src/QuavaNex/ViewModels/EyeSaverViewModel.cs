@@ -291,7 +291,7 @@ namespace QuavaNex.ViewModels
                 // Only DimPopups is persisted. UndimPopups is always restored as its complement in
                 // LoadData.
                 RegistryUtils.EyeComfortHidePopupsRegistry = DimPopups;
-                Helper.Helper.SendMessageToZalreviaManager(33004, 5);
+                Helper.Helper.SendMessageToZalreviaManager(Classes.Constants.CloseProgramCode, 5);
             }
             catch (Exception ex)
             {

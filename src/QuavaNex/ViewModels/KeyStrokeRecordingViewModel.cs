@@ -145,13 +145,13 @@ namespace QuavaNex.ViewModels
                     (ev.Key == (Key)System.Windows.Forms.Keys.Control || ev.Key == Key.ImeModeChange || ev.Key == Key.Attn))
                 {
                     keyStringValue = "Ctrl";
-                    keyValue = 162;
+                    keyValue = (int)System.Windows.Forms.Keys.LControlKey;
                 }
                 else if (Native.GetAsyncKeyState(System.Windows.Forms.Keys.ControlKey) < 0 &&
                     (ev.Key == Key.RightCtrl || ev.Key == Key.ImeModeChange || ev.Key == Key.Attn))
                 {
                     keyStringValue = "Right Ctrl";
-                    keyValue = 163;
+                    keyValue = (int)System.Windows.Forms.Keys.RControlKey;
                 }
                 else if (ev.Key == Key.LeftCtrl)
                 {
@@ -182,7 +182,7 @@ namespace QuavaNex.ViewModels
                         // Codes 96–105 are the numpad digits. Subtracting 48 gives the character
                         // code of the digit, for example 99 becomes 51, which is '3', shown as
                         // "Num 3".
-                        if (keyValue >= 96 && keyValue <= 105) //is numpad
+                        if (keyValue >= (int)System.Windows.Forms.Keys.NumPad0 && keyValue <= (int)System.Windows.Forms.Keys.NumPad9)
                         {
                             keyStringValue = $"Num {Convert.ToChar(keyValue - 48)}";
                         }
@@ -256,26 +256,26 @@ namespace QuavaNex.ViewModels
                 // click removes its "300+" or "301+".
                 if (IsLeftClick)
                 {
-                    if (!RegistryKeyString.Contains(300.ToString()))
+                    if (!RegistryKeyString.Contains(Helper.Helper.LeftClickCode.ToString()))
                     {
-                        RegistryKeyString += 300 + "+";
+                        RegistryKeyString += Helper.Helper.LeftClickCode + "+";
                     }
                 }
                 else
                 {
-                    RegistryKeyString = RegistryKeyString.Replace(300 + "+", string.Empty);
+                    RegistryKeyString = RegistryKeyString.Replace(Helper.Helper.LeftClickCode + "+", string.Empty);
                 }
 
                 if (IsRightClick)
                 {
-                    if (!RegistryKeyString.Contains(301.ToString()))
+                    if (!RegistryKeyString.Contains(Helper.Helper.RightClickCode.ToString()))
                     {
-                        RegistryKeyString += 301 + "+";
+                        RegistryKeyString += Helper.Helper.RightClickCode + "+";
                     }
                 }
                 else
                 {
-                    RegistryKeyString = RegistryKeyString.Replace(301 + "+", string.Empty);
+                    RegistryKeyString = RegistryKeyString.Replace(Helper.Helper.RightClickCode + "+", string.Empty);
                 }
                 // With no keys and no clicks, the result is null rather than an empty string.
                 if (string.IsNullOrEmpty(RegistryKeyString))
@@ -335,8 +335,8 @@ namespace QuavaNex.ViewModels
                 }
                 // A null regString throws here. The exception is logged and RegistryKeyString
                 // keeps its earlier value.
-                IsRightClick = regString.Contains(301.ToString());
-                IsLeftClick = regString.Contains(300.ToString());
+                IsRightClick = regString.Contains(Helper.Helper.RightClickCode.ToString());
+                IsLeftClick = regString.Contains(Helper.Helper.LeftClickCode.ToString());
                 RegistryKeyString = regString;
             }
             catch (Exception ex)

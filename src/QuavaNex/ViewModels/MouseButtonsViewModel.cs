@@ -427,7 +427,7 @@ namespace QuavaNex.ViewModels
                 RegistryUtils.CustomizeButtonsRegistry = CustomizeButtons;
                 SaveButtonSettings(null, _buttonFunctionList);
                 ButtonAssignment.CloneSystrayRegistryKeysToMouseExecTree(Constants.AppVersion);
-                Helper.Helper.SendMessageToZalreviaManager(33004, 1);
+                Helper.Helper.SendMessageToZalreviaManager(Constants.CloseProgramCode, 1);
             }
             catch (Exception e)
             {
@@ -793,12 +793,12 @@ namespace QuavaNex.ViewModels
 
             // Function 31 opens the keystroke recorder and 32 opens the program picker. Any other
             // value opens nothing.
-            if (buttonValue.Function == 31)
+            if (buttonValue.Function == (int)BrisaTia.Constants.ButtonFunctions.FI_KEYSTROKERECORDING)
             {
                 ShowKeyStrokeRecording(tag, buttonValue);
                 FireSettingsChangedEvent();
             }
-            else if (buttonValue.Function == 32)
+            else if (buttonValue.Function == (int)BrisaTia.Constants.ButtonFunctions.FI_LAUNCHAPPLICATION)
             {
                 ShowLaunchApplication(tag, buttonValue);
                 FireSettingsChangedEvent();
