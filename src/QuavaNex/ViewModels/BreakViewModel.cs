@@ -73,8 +73,8 @@ namespace QuavaNex.ViewModels
         {
             this.DisplayName = "Break";
             this._mediaPlayer = new MediaPlayer();
-            this._mediaPlayer.MediaEnded += this.MediaResumePlayerStop;
-            this._mediaPlayer.MediaFailed += this.MediaResumePlayerStop;
+            this._mediaPlayer.MediaEnded += this.MediaPlayerStop;
+            this._mediaPlayer.MediaFailed += this.MediaPlayerStop;
 
             // The media folder is listed here, before LoadData runs, so a stored sound that is
             // already in the folder is not added a second time.
@@ -709,11 +709,11 @@ namespace QuavaNex.ViewModels
         }
 
         /// <summary>
-        /// Runs when either preview ends or fails to play, despite its name. It clears all three
+        /// Runs when either preview ends or fails to play. It clears all three
         /// flags so that the next preview can start. Stop also rewinds the player before the next
         /// Open.
         /// </summary>
-        private void MediaResumePlayerStop(object sender, EventArgs e)
+        private void MediaPlayerStop(object sender, EventArgs e)
         {
             this._mediaPlayer.Stop();
             this.PlayerIsBusy = false;

@@ -51,7 +51,7 @@ namespace QuavaNex.ViewModels
         private int _isFifthButtonEnabled = 20;
         private string _functionNamesExtended = "Button 6";
         private int _selectedProgramIndex = -1;
-        private bool _isButtonSetting = true;
+        private bool _has6Buttons = true;
 
         #endregion Properties
 
@@ -96,12 +96,12 @@ namespace QuavaNex.ViewModels
 
         public bool Has6Buttons
         {
-            get => _isButtonSetting;
+            get => _has6Buttons;
             set
             {
-                if (value != _isButtonSetting)
+                if (value != _has6Buttons)
                 {
-                    _isButtonSetting = value;
+                    _has6Buttons = value;
                     NotifyOfPropertyChange(() => Has6Buttons);
                 }
             }
@@ -800,7 +800,7 @@ namespace QuavaNex.ViewModels
             for (int i = 0; i < applications.Length; i++)
             {
                 // With subKey "\App" and an application "Foo", the path read is "\App\Foo".
-                var data = subKey + "\\" + applications[i];
+                var appSubKey = subKey + "\\" + applications[i];
                 var appName = applications[i];
                 var ciItem = _buttonFunctionList[i];
                 ciItem.ApplicationName = appName;
@@ -811,7 +811,7 @@ namespace QuavaNex.ViewModels
                 for (var j = 0; j < BrisaTia.Constants.ButtonFunctionRegkeys.Length; j++)
                 {
                     var functionController = ciItem.CustomButtonCollection[j];
-                    value = RegistryUtils.GetMouseButtonOption(Constants.AppVersion, BrisaTia.Constants.ButtonFunctionRegkeys[j], data);
+                    value = RegistryUtils.GetMouseButtonOption(Constants.AppVersion, BrisaTia.Constants.ButtonFunctionRegkeys[j], appSubKey);
                     // An empty string means the value is not set, and the ButtonFunction keeps its
                     // default. A non-numeric function value makes Convert.ToInt32 throw out of
                     // this method.
@@ -820,16 +820,16 @@ namespace QuavaNex.ViewModels
                         functionController.Function = Convert.ToInt32(value);
                     }
 
-                    value = RegistryUtils.GetMouseButtonOption(Constants.AppVersion, BrisaTia.Constants.ButtonKeyLaunchRegkeys[j], data);
+                    value = RegistryUtils.GetMouseButtonOption(Constants.AppVersion, BrisaTia.Constants.ButtonKeyLaunchRegkeys[j], appSubKey);
                     if (value.Length != 0)
                     {
-                        functionController.LaunchApplication = Convert.ToString(value);
+                        functionController.LaunchApplication = value;
                     }
 
-                    value = RegistryUtils.GetMouseButtonOption(Constants.AppVersion, BrisaTia.Constants.ButtonKeyStrokeRegkeys[j], data);
+                    value = RegistryUtils.GetMouseButtonOption(Constants.AppVersion, BrisaTia.Constants.ButtonKeyStrokeRegkeys[j], appSubKey);
                     if (value.Length != 0)
                     {
-                        functionController.KeyStrokeRecordReg = Convert.ToString(value);
+                        functionController.KeyStrokeRecordReg = value;
                         functionController.KeyStrokeRecordString = Helper.Helper.ParseKeyStrokeRegistryValue(value);
                     }
                 }
@@ -1030,9 +1030,9 @@ namespace QuavaNex.ViewModels
         /// </summary>
         private void OnKeyRecordingSubmitMessageHandler(object sender, EventArgs e)
         {
-            var functionList = _buttonFunctionList[SelectedProgramIndex].CustomButtonCollection[_keyStrokeRecordingViewModelPopup.SelectedIndex];
-            functionList.KeyStrokeRecordString = _keyStrokeRecordingViewModelPopup.Collection;
-            functionList.KeyStrokeRecordReg = _keyStrokeRecordingViewModelPopup.RegistryKeyString;
+            var buttonFunction = _buttonFunctionList[SelectedProgramIndex].CustomButtonCollection[_keyStrokeRecordingViewModelPopup.SelectedIndex];
+            buttonFunction.KeyStrokeRecordString = _keyStrokeRecordingViewModelPopup.Collection;
+            buttonFunction.KeyStrokeRecordReg = _keyStrokeRecordingViewModelPopup.RegistryKeyString;
         }
 
         private void OnLaunchApplicationSubmitMessageHandler(object sender, EventArgs e)

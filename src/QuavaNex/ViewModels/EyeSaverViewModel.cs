@@ -303,7 +303,7 @@ namespace QuavaNex.ViewModels
 
         public override void LoadData(bool freshinstallFlag)
         {
-            var ec = new EyeComfort((int)RegistryUtils.EyeComfortSettings);
+            var ec = new EyeComfort(RegistryUtils.EyeComfortSettings);
             IsEyeSaver = ec.Enabled;
             IsBrightnessIndicator = ec.IsPopupEnabled;
             // Each branch sets all three modifier flags, so exactly one ends up true whatever the

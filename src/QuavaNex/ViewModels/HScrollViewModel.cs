@@ -26,7 +26,7 @@ namespace QuavaNex.ViewModels
         /// <summary>
         /// Backs Has6Buttons. It stays true until MakeVersionChanges runs.
         /// </summary>
-        private bool _isButtonSetting = true;
+        private bool _has6Buttons = true;
 
         public HScrollViewModel()
         {
@@ -71,11 +71,11 @@ namespace QuavaNex.ViewModels
 
         public bool Has6Buttons
         {
-            get => _isButtonSetting;
+            get => _has6Buttons;
             set
             {
-                if (value == _isButtonSetting) return;
-                _isButtonSetting = value;
+                if (value == _has6Buttons) return;
+                _has6Buttons = value;
                 NotifyOfPropertyChange(() => Has6Buttons);
             }
         }
@@ -127,9 +127,9 @@ namespace QuavaNex.ViewModels
         {
             // A null path means Excel is not registered; the stored buttons are then left as they
             // are.
-            var str = BrisaTia.RegistryUtils.GetSpecificApplicationFullPath(Classes.Constants.AppVersion,"Microsoft Excel");
-            if (str == null) return;
-            if (str.IndexOf(fileName, 0, StringComparison.CurrentCultureIgnoreCase) != -1 )
+            var excelPath = BrisaTia.RegistryUtils.GetSpecificApplicationFullPath(Classes.Constants.AppVersion,"Microsoft Excel");
+            if (excelPath == null) return;
+            if (excelPath.IndexOf(fileName, 0, StringComparison.CurrentCultureIgnoreCase) != -1 )
             {
                 Log.Information("{FileName} is on the program list", fileName);
                 // FetchAppRegistration appends the stored Excel entry and returns its index. Only
@@ -185,19 +185,19 @@ namespace QuavaNex.ViewModels
             {
                 // Key[0] is the application name and Key[1] its file name. Value maps an app
                 // version to that app's default button functions.
-                foreach (var tt in BrisaTia.Constants.ZalreviaMouseAppsDefaultBindings)
+                foreach (var defaultApp in BrisaTia.Constants.ZalreviaMouseAppsDefaultBindings)
                 {
-                    Log.Information("{AppName} {FileName}", tt.Key[0], tt.Key[1]);
-                    if (BrisaTia.RegistryUtils.CheckAppName(tt.Key[1]))
+                    Log.Information("{AppName} {FileName}", defaultApp.Key[0], defaultApp.Key[1]);
+                    if (BrisaTia.RegistryUtils.CheckAppName(defaultApp.Key[1]))
                     {
-                        Log.Information("{FileName} is already on the program list", tt.Key[1]);
+                        Log.Information("{FileName} is already on the program list", defaultApp.Key[1]);
                         continue;
                     }
 
                     CustomButtonFunction customBtnFunc = new CustomButtonFunction
                     {
-                        ApplicationName = tt.Key[0],
-                        ApplicationPath = tt.Key[1],
+                        ApplicationName = defaultApp.Key[0],
+                        ApplicationPath = defaultApp.Key[1],
                         CustomButtonCollection = new List<ButtonFunction>()
                     };
                     Log.Information("Application: {AppName}",customBtnFunc.ApplicationName);
@@ -206,7 +206,7 @@ namespace QuavaNex.ViewModels
 
                     // When the version has no entry, stdVal is null. The resulting exception is
                     // caught below, which also skips every remaining app.
-                    tt.Value.TryGetValue(Classes.Constants.AppVersion, out var stdVal);
+                    defaultApp.Value.TryGetValue(Classes.Constants.AppVersion, out var stdVal);
 
                     for (var i = 0; i < BrisaTia.Constants.ButtonFunctionRegkeys.Length; i++)
                         customBtnFunc.CustomButtonCollection[i].Function = stdVal[i];
@@ -312,11 +312,11 @@ namespace QuavaNex.ViewModels
                 // A non-numeric stored function makes Convert.ToInt32 throw to the caller.
                 if (fullPath.Length != 0) buttonFunction.Function = Convert.ToInt32(fullPath);
                 fullPath = BrisaTia.RegistryUtils.GetMouseButtonOption(Classes.Constants.AppVersion, BrisaTia.Constants.ButtonKeyLaunchRegkeys[i], subKey);
-                if (fullPath.Length != 0) buttonFunction.LaunchApplication = Convert.ToString(fullPath);
+                if (fullPath.Length != 0) buttonFunction.LaunchApplication = fullPath;
                 fullPath = BrisaTia.RegistryUtils.GetMouseButtonOption(Classes.Constants.AppVersion, BrisaTia.Constants.ButtonKeyStrokeRegkeys[i], subKey);
                 if (fullPath.Length != 0)
                 {
-                    buttonFunction.KeyStrokeRecordReg = Convert.ToString(fullPath);
+                    buttonFunction.KeyStrokeRecordReg = fullPath;
                     buttonFunction.KeyStrokeRecordString = Helper.Helper.ParseKeyStrokeRegistryValue(fullPath);
                 }
 
@@ -440,9 +440,9 @@ namespace QuavaNex.ViewModels
         /// </summary>
         public bool VerifyHorisontalScrollSetting(string fileName)
         {
-            var str = BrisaTia.RegistryUtils.GetSpecificApplicationFullPath(Classes.Constants.AppVersion,"Microsoft Excel");
-            if (str == null) return false;
-            if (str.IndexOf(fileName, 0, StringComparison.CurrentCultureIgnoreCase) == -1 ) return false;
+            var excelPath = BrisaTia.RegistryUtils.GetSpecificApplicationFullPath(Classes.Constants.AppVersion,"Microsoft Excel");
+            if (excelPath == null) return false;
+            if (excelPath.IndexOf(fileName, 0, StringComparison.CurrentCultureIgnoreCase) == -1 ) return false;
             Log.Information("{FileName} is on the program list", fileName);
             const string appSubkey = Appkey + "Microsoft Excel";
             var value = BrisaTia.RegistryUtils.GetMouseButtonOption(Classes.Constants.AppVersion, "Enabled", appSubkey);

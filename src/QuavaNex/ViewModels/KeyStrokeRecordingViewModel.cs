@@ -177,7 +177,7 @@ namespace QuavaNex.ViewModels
                     }
                     else
                     {
-                        var mystring = Helper.Helper.KeycodeToChar(keyValue);
+                        var keyCharacter = Helper.Helper.KeycodeToChar(keyValue);
                         
                         // Codes 96–105 are the numpad digits. Subtracting 48 gives the character
                         // code of the digit, for example 99 becomes 51, which is '3', shown as
@@ -188,7 +188,7 @@ namespace QuavaNex.ViewModels
                         }
                         else
                         {
-                            keyStringValue = mystring;
+                            keyStringValue = keyCharacter;
                         }
                     }
                 }
@@ -210,15 +210,15 @@ namespace QuavaNex.ViewModels
                 {
                     // The codes end in '+', so the empty part after the last one is dropped. A key
                     // held down repeats its code, which is then not added again.
-                    var strik = RegistryKeyString.Split(new[] { '+' }, StringSplitOptions.RemoveEmptyEntries);
-                    if (strik == null || strik.Length==0)
+                    var keyCodes = RegistryKeyString.Split(new[] { '+' }, StringSplitOptions.RemoveEmptyEntries);
+                    if (keyCodes == null || keyCodes.Length==0)
                     {
                          KeyCombination = keyStringValue;
                          RegistryKeyString = $"{ keyValue }+";
                     }
-                    else if (strik.Length < 64)
+                    else if (keyCodes.Length < 64)
                     {
-                         if (!strik[strik.Length - 1].Equals(keyValue.ToString()))
+                         if (!keyCodes[keyCodes.Length - 1].Equals(keyValue.ToString()))
                          {
                              KeyCombination += ("+" + keyStringValue);
                              RegistryKeyString += $"{ keyValue }+";
@@ -310,23 +310,23 @@ namespace QuavaNex.ViewModels
             {
                 if (!string.IsNullOrEmpty(stringValue))
                 {
-                    var strik = stringValue.Split('+');
+                    var keyNames = stringValue.Split('+');
                     var result = "";
-                    for (var i = 0; i < strik.Length; i++)
+                    for (var i = 0; i < keyNames.Length; i++)
                     {
-                        if (strik[i] == "Num ")
+                        if (keyNames[i] == "Num ")
                         {//Num+
-                            strik[i] = "Num +";
+                            keyNames[i] = "Num +";
                         }
-                        if (strik[i] != "")
+                        if (keyNames[i] != "")
                         {
                             if (result == "")
                             {
-                                result = strik[i];
+                                result = keyNames[i];
                             }
                             else
                             {
-                                result += "+" + strik[i];
+                                result += "+" + keyNames[i];
                             }
                         }
                         

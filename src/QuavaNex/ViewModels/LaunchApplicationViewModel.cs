@@ -103,10 +103,10 @@ namespace QuavaNex.ViewModels
         public void Add()
         {
             // An empty result from the dialog leaves the current path unchanged.
-            var strik = Helper.Helper.OpenExeFileDialog();
-            if (!string.IsNullOrEmpty(strik))
+            var fileName = Helper.Helper.OpenExeFileDialog();
+            if (!string.IsNullOrEmpty(fileName))
             {
-                SetTextValue(strik);
+                SetTextValue(fileName);
             }
         }
         /// <summary>

@@ -613,12 +613,12 @@ namespace QuavaNex.ViewModels
                 {
                     Log.Error("Key not found");
                 }
-                object o = key?.GetValue(Constants.RemoveIconOnTaskbar);
-                if (o != null)
+                object value = key?.GetValue(Constants.RemoveIconOnTaskbar);
+                if (value != null)
                 {
                     // SaveButtonSettings writes this value as the string "1" or "0". Any number
                     // above zero reads back as true.
-                    IsRemoveIcon = Convert.ToInt32(o) > 0;
+                    IsRemoveIcon = Convert.ToInt32(value) > 0;
                 }
             }
 
