@@ -18,10 +18,10 @@ namespace BrisaTia
             {
                 // Only the existence of the "6" subkey under HKCU is tested. Any exception while
                 // opening it, such as denied access, also reads as not installed.
-                using (RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + (object)6))
+                using (RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + 6))
                     return registryKey != null;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return false;
             }
@@ -38,7 +38,7 @@ namespace BrisaTia
                         return registryKey.GetValue("InstallFolder").ToString();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             return string.Empty;
@@ -55,7 +55,7 @@ namespace BrisaTia
                         return Convert.ToInt32(registryKey.GetValue("Version"));
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             return 0;
@@ -77,7 +77,7 @@ namespace BrisaTia
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             return false;
@@ -91,17 +91,17 @@ namespace BrisaTia
                 {
                     if (registryKey != null)
                     {
-                        int num = Convert.ToInt32(registryKey.GetValue("Version"));
+                        int version = Convert.ToInt32(registryKey.GetValue("Version"));
                         // Under HKCU, a missing or zero Version maps to the ZALREVIA4 model code. A
                         // result of 0 therefore means only that the key itself is absent or
                         // unreadable.
-                        if (num == 0)
+                        if (version == 0)
                             return Constants.ModelCodes[Constants.MouseType.ZALREVIA4];
-                        return num;
+                        return version;
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             return 0;
@@ -122,7 +122,7 @@ namespace BrisaTia
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             return false;
@@ -139,7 +139,7 @@ namespace BrisaTia
                         return Convert.ToInt32(registryKey.GetValue("IsFirstPlugin")) != 0;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             return false;
@@ -153,12 +153,12 @@ namespace BrisaTia
                 {
                     if (registryKey != null)
                     {
-                        registryKey.SetValue("IsFirstPlugin", !value ? (object)"0" : (object)"1");
+                        registryKey.SetValue("IsFirstPlugin", !value ? "0" : "1");
                         return true;
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             return false;
@@ -174,7 +174,7 @@ namespace BrisaTia
                         return Convert.ToInt32(registryKey.GetValue("IsMigrationDone")) != 0;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             return false;
@@ -188,12 +188,12 @@ namespace BrisaTia
                 {
                     if (registryKey != null)
                     {
-                        registryKey.SetValue("IsMigrationDone", !value ? (object)"0" : (object)"1");
+                        registryKey.SetValue("IsMigrationDone", !value ? "0" : "1");
                         return true;
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             return false;
@@ -207,12 +207,12 @@ namespace BrisaTia
                 {
                     if (registryKey != null)
                     {
-                        object obj = registryKey.GetValue("ProductCode");
-                        return obj == null ? string.Empty : obj.ToString();
+                        object val = registryKey.GetValue("ProductCode");
+                        return val == null ? string.Empty : val.ToString();
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             return string.Empty;
@@ -232,7 +232,7 @@ namespace BrisaTia
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             return false;
@@ -255,7 +255,7 @@ namespace BrisaTia
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             return false;
@@ -266,22 +266,22 @@ namespace BrisaTia
         {
             // subPath is appended as-is, so it must begin with a backslash, e.g.
             // "\App\notepad.exe".
-            string name = "SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + (object)productVersion + subPath;
-            using (RegistryKey registryKey1 = Registry.CurrentUser.OpenSubKey(name))
+            string name = "SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + productVersion + subPath;
+            using (RegistryKey registryKey = Registry.CurrentUser.OpenSubKey(name))
             {
-                if (registryKey1 == null)
+                if (registryKey == null)
                     return string.Empty;
-                object obj = registryKey1.GetValue(optionName);
-                if (obj == null)
+                object val = registryKey.GetValue(optionName);
+                if (val == null)
                     return string.Empty;
-                return obj.ToString();
+                return val.ToString();
             }
         }
 
         // Set mouse button option
         public static void SetMouseButtonOption(int productVersion, string optionName, string value, string forApplication = "")
         {
-            string name = "SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + (object)productVersion;
+            string name = "SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + productVersion;
             // A null forApplication throws here, and nothing catches it. An empty one writes to
             // the version key itself.
             if (forApplication.Length != 0)
@@ -298,29 +298,29 @@ namespace BrisaTia
 
         public static void SetMouseButtonOptionForMouseExec(string optionName, string value, string forApplication = "")
         {
-            RegistryKey registryKey1 = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager", true);
-            if (registryKey1 == null)
+            RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager", true);
+            if (registryKey == null)
                 return;
             if (forApplication.Length != 0)
             {
                 string name = "App\\" + forApplication;
                 // Unlike SetMouseButtonOption, this creates the App\<name> key when it is missing.
-                RegistryKey registryKey2 = registryKey1;
-                registryKey1 = registryKey2.CreateSubKey(name);
-                registryKey2.Close();
+                RegistryKey baseKey = registryKey;
+                registryKey = baseKey.CreateSubKey(name);
+                baseKey.Close();
             }
-            using (registryKey1)
+            using (registryKey)
             {
-                if (registryKey1 == null)
+                if (registryKey == null)
                     return;
-                registryKey1.SetValue(optionName, value);
+                registryKey.SetValue(optionName, value);
             }
         }
 
         // Get a list of specific application name that has been overrode, the names are application names not application path
         public static string[] GetSpecificApplications(int productVersion)
         {
-            string name = "SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + (object)productVersion + "\\App\\";
+            string name = "SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + productVersion + "\\App\\";
             using (RegistryKey registryKey = Registry.CurrentUser.OpenSubKey(name))
             {
                 if (registryKey == null)
@@ -332,25 +332,25 @@ namespace BrisaTia
 
         public static void DeleteAllSpecificApplications(int productVersion)
         {
-            using (RegistryKey registryKey1 = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + (object)productVersion, true))
+            using (RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + productVersion, true))
             // The App key is checked first because DeleteSubKeyTree throws when the named subkey
             // does not exist.
-            using (RegistryKey registryKey2 = registryKey1 == null ? null : registryKey1.OpenSubKey("App", true))
+            using (RegistryKey appKey = registryKey == null ? null : registryKey.OpenSubKey("App", true))
             {
-                if (registryKey2 == null)
+                if (appKey == null)
                     return;
-                registryKey1.DeleteSubKeyTree("App");
+                registryKey.DeleteSubKeyTree("App");
             }
         }
 
         public static void DeleteAllSpecificApplicationsForMouseExec()
         {
-            using (RegistryKey registryKey1 = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager", true))
-            using (RegistryKey registryKey2 = registryKey1 == null ? null : registryKey1.OpenSubKey("App", true))
+            using (RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager", true))
+            using (RegistryKey appKey = registryKey == null ? null : registryKey.OpenSubKey("App", true))
             {
-                if (registryKey2 == null)
+                if (appKey == null)
                     return;
-                registryKey1.DeleteSubKeyTree("App");
+                registryKey.DeleteSubKeyTree("App");
             }
         }
 
@@ -366,7 +366,7 @@ namespace BrisaTia
 
         public static void DeleteSpecificApplication(int productVersion, string applicationName)
         {
-            RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + (object)productVersion + "\\App\\", true);
+            RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + productVersion + "\\App\\", true);
             if (registryKey == null)
                 return;
             registryKey.DeleteSubKeyTree(applicationName);
@@ -375,29 +375,29 @@ namespace BrisaTia
         // Get specific application exe full path
         public static string GetSpecificApplicationFullPath(int productVersion, string applicationName)
         {
-            string name = "SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + (object)productVersion + "\\App\\" + applicationName;
+            string name = "SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + productVersion + "\\App\\" + applicationName;
             using (RegistryKey registryKey = Registry.CurrentUser.OpenSubKey(name))
             {
                 if (registryKey == null)
                     return string.Empty;
-                object obj = registryKey.GetValue("AppFullPath");
-                if (obj == null)
+                object val = registryKey.GetValue("AppFullPath");
+                if (val == null)
                     return string.Empty;
-                return obj.ToString();
+                return val.ToString();
             }
         }
 
         public static bool GetSpecificApplicationEnableStatus(int productVersion, string applicationName)
         {
-            string name = "SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + (object)productVersion + "\\App\\" + applicationName;
+            string name = "SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + productVersion + "\\App\\" + applicationName;
             using (RegistryKey registryKey = Registry.CurrentUser.OpenSubKey(name))
             {
                 // A missing application key counts as disabled.
                 if (registryKey == null)
                     return false;
-                object obj = registryKey.GetValue("Enabled");
-                if (obj != null)
-                    return Convert.ToInt32(obj) != 0;
+                object val = registryKey.GetValue("Enabled");
+                if (val != null)
+                    return Convert.ToInt32(val) != 0;
                 // An existing application with no Enabled value counts as enabled.
                 return true;
             }
@@ -405,52 +405,52 @@ namespace BrisaTia
 
         public static void SetSpecificApplicationEnableStatus(int productVersion, string applicationName, bool value)
         {
-            RegistryKey registryKey1;
+            RegistryKey registryKey;
             // A productVersion of 0 targets the unversioned root layout used by the ForMouseExec
             // methods.
             if (productVersion == 0)
             {
-                registryKey1 = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager\\", true);
+                registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager\\", true);
             }
             else
             {
-                registryKey1 = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + (object)productVersion, true);
+                registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + productVersion, true);
             }
                 
-            if (registryKey1 == null)
+            if (registryKey == null)
                 return;
             // CreateSubKey opens or creates both App and the application key, so a first write for
             // a new application succeeds. The root or version key must already exist.
-            using (registryKey1)
-            using (RegistryKey appKey = registryKey1.CreateSubKey("App"))
-            using (RegistryKey registryKey2 = appKey.CreateSubKey(applicationName))
+            using (registryKey)
+            using (RegistryKey appKey = registryKey.CreateSubKey("App"))
+            using (RegistryKey applicationKey = appKey.CreateSubKey(applicationName))
             {
-                if (registryKey2 == null)
+                if (applicationKey == null)
                     return;
-                registryKey2.SetValue("Enabled", !value ? (object)"0" : (object)"1");
+                applicationKey.SetValue("Enabled", !value ? "0" : "1");
             }
         }
 
         public static void SetSpecificApplicationFullPath(int productVersion, string applicationName, string value)
         {
-            RegistryKey registryKey1;
+            RegistryKey registryKey;
             if (productVersion == 0)
             {
-                registryKey1 = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager\\", true);
+                registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager\\", true);
             }
             else
             {
-                registryKey1 = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + (object)productVersion, true);
+                registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Rentador\\Rentador Mouse Manager\\" + productVersion, true);
             }
-            if (registryKey1 == null)
+            if (registryKey == null)
                 return;
-            using (registryKey1)
-            using (RegistryKey appKey = registryKey1.CreateSubKey("App"))
-            using (RegistryKey registryKey2 = appKey.CreateSubKey(applicationName))
+            using (registryKey)
+            using (RegistryKey appKey = registryKey.CreateSubKey("App"))
+            using (RegistryKey applicationKey = appKey.CreateSubKey(applicationName))
             {
-                if (registryKey2 == null)
+                if (applicationKey == null)
                     return;
-                registryKey2.SetValue("AppFullPath", value);
+                applicationKey.SetValue("AppFullPath", value);
             }
         }
 
@@ -462,9 +462,9 @@ namespace BrisaTia
                 {
                     if (registryKey == null)
                         return 255;
-                    object obj = registryKey.GetValue("EyeComfort");
-                    if (obj != null)
-                        return Convert.ToInt32(obj);
+                    object val = registryKey.GetValue("EyeComfort");
+                    if (val != null)
+                        return Convert.ToInt32(val);
                 }
                 return 255;
             }
@@ -477,7 +477,7 @@ namespace BrisaTia
                     if (registryKey == null)
                         return;
                     // Stored as a DWORD, whereas the other numeric settings are written as strings.
-                    registryKey.SetValue("EyeComfort", (object)value, RegistryValueKind.DWord);
+                    registryKey.SetValue("EyeComfort", value, RegistryValueKind.DWord);
                 }
             }
         }
@@ -490,9 +490,9 @@ namespace BrisaTia
                 {
                     if (registryKey == null)
                         return false;
-                    object obj = registryKey.GetValue("EyeComfortHidePopups");
-                    if (obj != null)
-                        return Convert.ToInt32(obj) != 0;
+                    object val = registryKey.GetValue("EyeComfortHidePopups");
+                    if (val != null)
+                        return Convert.ToInt32(val) != 0;
                 }
                 return false;
             }
@@ -502,7 +502,7 @@ namespace BrisaTia
                 {
                     if (registryKey == null)
                         return;
-                    registryKey.SetValue("EyeComfortHidePopups", !value ? (object)"0" : (object)"1");
+                    registryKey.SetValue("EyeComfortHidePopups", !value ? "0" : "1");
                 }
             }
         }
@@ -515,9 +515,9 @@ namespace BrisaTia
                 {
                     if (registryKey == null)
                         return 0;
-                    object obj = registryKey.GetValue("EyeComfortColor");
-                    if (obj != null)
-                        return Convert.ToInt32(obj);
+                    object val = registryKey.GetValue("EyeComfortColor");
+                    if (val != null)
+                        return Convert.ToInt32(val);
                 }
                 return 0;
             }
@@ -527,7 +527,7 @@ namespace BrisaTia
                 {
                     if (registryKey == null)
                         return;
-                    registryKey.SetValue("EyeComfortColor", (object)value, RegistryValueKind.String);
+                    registryKey.SetValue("EyeComfortColor", value, RegistryValueKind.String);
                 }
             }
         }
@@ -540,11 +540,11 @@ namespace BrisaTia
                 {
                     if (registryKey == null)
                         return 0U;
-                    object obj = registryKey.GetValue("ScrollAccelerationLimit");
+                    object val = registryKey.GetValue("ScrollAccelerationLimit");
                     // Convert.ToUInt32 parses the stored string. A negative or non-numeric value
                     // throws out of the getter.
-                    if (obj != null)
-                        return Convert.ToUInt32(obj);
+                    if (val != null)
+                        return Convert.ToUInt32(val);
                 }
                 return 0U;
             }
@@ -554,7 +554,7 @@ namespace BrisaTia
                 {
                     if (registryKey == null)
                         return;
-                    registryKey.SetValue("ScrollAccelerationLimit", (object)value, RegistryValueKind.String);
+                    registryKey.SetValue("ScrollAccelerationLimit", value, RegistryValueKind.String);
                 }
             }
         }
@@ -571,9 +571,9 @@ namespace BrisaTia
                 {
                     if (registryKey == null)
                         return false;
-                    object obj = registryKey.GetValue("CheckCustomizeButtons");
-                    if (obj != null)
-                        return Convert.ToInt32(obj) > 0;
+                    object val = registryKey.GetValue("CheckCustomizeButtons");
+                    if (val != null)
+                        return Convert.ToInt32(val) > 0;
                 }
                 return false;
             }
@@ -585,7 +585,7 @@ namespace BrisaTia
                         return;
                     // Writes "1" or "0" as a string, which the getter's Convert.ToInt32 reads
                     // back.
-                    registryKey.SetValue("CheckCustomizeButtons", value ? (object)1 : (object)0, RegistryValueKind.String);
+                    registryKey.SetValue("CheckCustomizeButtons", value ? 1 : 0, RegistryValueKind.String);
                 }
             }      
         }
@@ -602,11 +602,11 @@ namespace BrisaTia
                 {
                     if (registryKey == null)
                         return false;
-                    object obj = registryKey.GetValue("CheckHorizontalScroll");
+                    object val = registryKey.GetValue("CheckHorizontalScroll");
                     // Same rule as CustomizeButtonsRegistry: a positive value is true, and
                     // anything else or a missing value is false.
-                    if (obj != null)
-                        return Convert.ToInt32(obj) > 0;
+                    if (val != null)
+                        return Convert.ToInt32(val) > 0;
                 }
                 return false;
             }
@@ -616,7 +616,7 @@ namespace BrisaTia
                 {
                     if (registryKey == null)
                         return;
-                    registryKey.SetValue("CheckHorizontalScroll", value ? (object)1 : (object)0, RegistryValueKind.String);
+                    registryKey.SetValue("CheckHorizontalScroll", value ? 1 : 0, RegistryValueKind.String);
                 }
             }
         }
@@ -629,20 +629,20 @@ namespace BrisaTia
 
         public static string GetPathForExe(string fileName)
         {
-            RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(string.Format("{0}\\{1}", (object)keyBase, (object)fileName));
-            object obj = (object)null;
+            RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(string.Format("{0}\\{1}", keyBase, fileName));
+            object val = null;
             if (registryKey != null)
             {
                 // The empty name reads the key's default value.
-                obj = registryKey.GetValue(string.Empty);
+                val = registryKey.GetValue(string.Empty);
                 registryKey.Close();
             }
             // Null is returned when the executable is not registered or has no default value.
-            if (obj == null)
-                return (string)null;
+            if (val == null)
+                return null;
             // GetFullPath resolves a relative path against the current directory and throws on
             // invalid path characters.
-            return Path.GetFullPath((string)obj);
+            return Path.GetFullPath((string)val);
         }
 
         public static bool CheckAppName(string fileName)
@@ -654,13 +654,13 @@ namespace BrisaTia
                     return false;
                 foreach (string subKeyName in registryKey.GetSubKeyNames())
                 {
-                    string str;
+                    string fullPath;
                     using (RegistryKey subKey = registryKey.OpenSubKey(subKeyName))
-                        str = (string)subKey.GetValue("AppFullPath");
+                        fullPath = (string)subKey.GetValue("AppFullPath");
                     // This is a case-insensitive substring match on the stored path. For example,
                     // "pad.exe" matches "C:\Windows\notepad.exe". Entries without AppFullPath are
                     // skipped.
-                    if (str != null && str.IndexOf(fileName, 0, StringComparison.CurrentCultureIgnoreCase) != -1)
+                    if (fullPath != null && fullPath.IndexOf(fileName, 0, StringComparison.CurrentCultureIgnoreCase) != -1)
                         return true;
                 }
                 return false;
