@@ -151,7 +151,7 @@ namespace BrisaTia
                     {
                         // The setter stores "1" or "0" as strings, which Convert.ToInt32 parses. A
                         // missing value reads as 0, which is false.
-                        return Convert.ToInt32((key.GetValue("IsFirstPlugin"))) != 0;
+                        return Convert.ToInt32(key.GetValue("IsFirstPlugin")) != 0;
                     }
                 }
             }
@@ -188,7 +188,7 @@ namespace BrisaTia
                 {
                     if (key != null)
                     {
-                        return Convert.ToInt32((key.GetValue("IsMigrationDone"))) != 0;
+                        return Convert.ToInt32(key.GetValue("IsMigrationDone")) != 0;
                     }
                 }
             }
